@@ -170,7 +170,7 @@ public class GetSeed : MonoBehaviour
                 // When the vehicle is idle, dragged or moving left, emission decays faster above
                 // StartSpeed than below it. Then the rate drops quickly to the floor and eases to
                 // zero after that.
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idle
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel
                     || CarController._instance.carstate == CarState.LeftMove)//当前状态是慢速倒退时
                 {
                     if (Ps.emissionRate > StartSpeed)
@@ -258,7 +258,7 @@ public class GetSeed : MonoBehaviour
                 {
                     IsReduce = false;
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idle
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel
                     || CarController._instance.carstate == CarState.LeftMove)//当前状态是慢速倒退时
                 {
                     if (Ps.emissionRate > StartSpeed)
@@ -339,7 +339,7 @@ public class GetSeed : MonoBehaviour
                 {
                     IsReduce = false;
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idle
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel
                     || CarController._instance.carstate == CarState.LeftMove)//当前状态是慢速倒退时
                 {
                     if (Ps.emissionRate > StartSpeed)
@@ -420,7 +420,7 @@ public class GetSeed : MonoBehaviour
                 {
                     IsReduce = false;
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idle
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel
                     || CarController._instance.carstate == CarState.LeftMove)//当前状态是慢速倒退时
                 {
                     if (Ps.emissionRate > StartSpeed)
@@ -503,7 +503,7 @@ public class GetSeed : MonoBehaviour
                 {
                     IsReduce = false;
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idle
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel
                     || CarController._instance.carstate == CarState.LeftMove)//当前状态是慢速倒退时
                 {
                     if (Ps.emissionRate > StartSpeed)
@@ -584,7 +584,7 @@ public class GetSeed : MonoBehaviour
                 {
                     IsReduce = false;
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idle
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel
                     || CarController._instance.carstate == CarState.LeftMove)//当前状态是慢速倒退时
                 {
                     if (Ps.emissionRate > StartSpeed)
@@ -667,7 +667,7 @@ public class GetSeed : MonoBehaviour
                 {
                     IsReduce = false;
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idle
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel
                     || CarController._instance.carstate == CarState.LeftMove)//当前状态是慢速倒退时
                 {
                     if (Ps.emissionRate > StartSpeed)
@@ -749,7 +749,7 @@ public class GetSeed : MonoBehaviour
                 {
                     IsReduce = false;
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idle
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel
                     || CarController._instance.carstate == CarState.LeftMove)//当前状态是慢速倒退时
                 {
                     if (Ps.emissionRate > StartSpeed)

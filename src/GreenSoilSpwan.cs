@@ -151,7 +151,7 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                     continue;
                 }
             }
-            if (CarController._instance.carstate==CarState.NormalCar && !IsDrag)
+            if (CarController._instance.carstate==CarState.Normal && !IsDrag)
             {
                 if (transform.position.x > LeftSpwanSpoilXpos)
                 {

@@ -156,7 +156,7 @@ public class OrangeSoliSpwan : SoilSpwan
                     continue;
                 }
             }
-            if (CarController._instance.carstate == CarState.NormalCar && !IsDrag)
+            if (CarController._instance.carstate == CarState.Normal && !IsDrag)
             {
                 if (transform.position.x > LeftSpwanSpoilXpos)
                 {

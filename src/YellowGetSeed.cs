@@ -28,10 +28,9 @@ public class YellowGetSeed : MonoBehaviour
     private float MaxSpeed;
 
     /// <summary>
-    /// Shake intervals shared by all crop coroutines; index 2 is read by Soybean, Chili and Cotton,
-    /// so the array must hold at least three entries even though only two are set here.
+    /// Shake intervals shared by all crop coroutines; index 2 is read by Soybean, Chili and Cotton.
     /// </summary>
-    public float[] timer =new float[]{0.2f,0.1f,};
+    public float[] timer =new float[]{0.2f,0.1f,0.1f};
     /// <summary>
     /// While true, no harvest sprites are spawned; an OldSeed trigger clears it and each coroutine
     /// sets it again once its interval reaches the cap.
@@ -158,9 +157,7 @@ public class YellowGetSeed : MonoBehaviour
             {
                 if (transform.position.x - SeedXPos > 2f || transform.position.x - SeedXPos < -0.5f)
                 {
-                    // This line grows timer[0], but the check below reads timer[1], so being out
-                    // of range only stops the drop once timer[1] has already reached 1.
-                    timer[0] += 5f * Time.fixedDeltaTime;
+                    timer[1] += 5f * Time.fixedDeltaTime;
                     if (timer[1] >= 1f)
                     {
                         timer[1] = 1f;
@@ -190,7 +187,7 @@ public class YellowGetSeed : MonoBehaviour
                 GetObjectFromPool("GetWheat", new Vector3(1.667f, 1.667f, 0f));
                 yield return new WaitForSeconds(timer[1]);
             }
-            else if (IsStartGet)
+            else if (_IsStopGet)
             {
                 timer[1] += 8f * Time.fixedDeltaTime;
                 if (timer[1] > 1f)
@@ -491,10 +488,6 @@ public class YellowGetSeed : MonoBehaviour
         }
 
     }
-    /// <summary>
-    /// In the Normal state this grows timer[1] but checks timer[0], so there the sugarcane interval
-    /// stays fixed until the range or state rules change it.
-    /// </summary>
     IEnumerator StartSaccharum()
     {
         for (; ; )
@@ -523,7 +516,7 @@ public class YellowGetSeed : MonoBehaviour
                 }
                 else if (CarController._instance.carstate == CarState.Normal)
                 {
-                    timer[1] += 4f * Time.fixedDeltaTime;
+                    timer[0] += 4f * Time.fixedDeltaTime;
                     if (timer[0] >= 0.8f)
                     {
                         timer[0] = 0.8f;
@@ -570,7 +563,7 @@ public class YellowGetSeed : MonoBehaviour
             {
                 if (transform.position.x - SeedXPos > 2f || transform.position.x - SeedXPos < -0.5f)
                 {
-                    timer[0] += 5f * Time.fixedDeltaTime;
+                    timer[1] += 5f * Time.fixedDeltaTime;
                     if (timer[1] >= 1f)
                     {
                         timer[1] = 1f;
@@ -877,17 +870,4 @@ public class YellowGetSeed : MonoBehaviour
             GetAd.Stop();
         }
     }
-}
-
-public enum SeedPsTyep
-{
-    Corn,
-    Wheat,
-    Soybean,
-    Carrot,
-    Chili,
-    Cotton,
-    Saccharum,
-    Sunflower,
-
 }

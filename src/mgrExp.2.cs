@@ -16,6 +16,8 @@ public enum CarState
     Jump,
     GrowSeed,
     LeftBorderState,
+    Init,
+    AddGrainCar,
 }
 
 public enum ExPlaneState

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of a scene's controller (LogoControl, mgrExp).
+/// </summary>
+public class MgrScene : MonoBehaviour
+{
+}

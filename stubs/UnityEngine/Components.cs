@@ -1,0 +1,227 @@
+// Stand-in for Unity's built-in components and assets: Rigidbody2D (velocity moves the body;
+// forces and torque change velocity; no gravity, drag or collisions), colliders, joints and
+// materials (fields only), renderers, ParticleSystem, Animator, AudioSource, Camera and the assets
+// they hold. They keep the state the scripts set so a host or test can read it.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ForceMode2D { Force, Impulse }
+
+    public class Rigidbody2D : Component
+    {
+        [SerializeField] Vector2 m_Velocity;
+        public float angularVelocity;
+        public float mass = 1;
+        public float inertia = 1;
+        public float gravityScale = 1;
+        public bool isKinematic;
+        public bool freezeRotation;
+        public bool fixedAngle;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public Vector2 centerOfMass;
+        [SerializeField] Vector2 m_Force;
+        [SerializeField] float m_Torque;
+
+        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+
+        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
+        public void AddForce(Vector2 force, ForceMode2D mode)
+        {
+            if (mode == ForceMode2D.Impulse) { if (!isKinematic) m_Velocity += force / mass; }
+            else m_Force += force;
+        }
+        public void AddTorque(float torque) => m_Torque += torque;
+        public void AddRelativeForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => AddForce(transform.rotation * (Vector3)force, mode);
+        public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force)
+        {
+            AddForce(force, mode);
+            Vector2 arm = position - (Vector2)transform.TransformPoint(centerOfMass);
+            AddTorque(arm.x * force.y - arm.y * force.x);
+        }
+
+        internal void Step(float dt)
+        {
+            if (!isKinematic)
+            {
+                m_Velocity += m_Force / mass * dt;
+                if (!freezeRotation && !fixedAngle) angularVelocity += m_Torque / inertia * dt * Mathf.Rad2Deg;
+            }
+            m_Force = Vector2.zero;
+            m_Torque = 0;
+            transform.position += (Vector3)(m_Velocity * dt);
+            if (!freezeRotation && !fixedAngle && angularVelocity != 0) transform.Rotate(0, 0, angularVelocity * dt);
+        }
+    }
+
+    public class PhysicsMaterial2D : Object
+    {
+        public float friction = 0.4f;
+        public float bounciness;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public PhysicsMaterial2D sharedMaterial;
+        public Vector2 offset;
+        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
+    }
+    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+    public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+    public class PolygonCollider2D : Collider2D { }
+    public class EdgeCollider2D : Collider2D { }
+
+    /// <summary>What a collision message carries; the host fills it in.</summary>
+    public class Collision2D
+    {
+        public Collider2D collider;
+        public Vector2 relativeVelocity;
+        public GameObject gameObject => collider == null ? null : collider.gameObject;
+        public Transform transform => gameObject?.transform;
+        public Rigidbody2D rigidbody => collider == null ? null : collider.attachedRigidbody;
+    }
+
+    public struct JointMotor2D
+    {
+        public float motorSpeed;
+        public float maxMotorTorque;
+    }
+    public class Joint2D : Behaviour { public Rigidbody2D connectedBody; }
+    public class AnchoredJoint2D : Joint2D { public Vector2 anchor, connectedAnchor; }
+    public class HingeJoint2D : AnchoredJoint2D { public bool useMotor; public JointMotor2D motor; }
+    public class WheelJoint2D : AnchoredJoint2D { public bool useMotor; public JointMotor2D motor; }
+
+    public class Material : Object { }
+    public class Texture : Object { }
+    public class Texture2D : Texture { }
+    public class Sprite : Object { }
+    public class Mesh : Object { }
+    public class MeshFilter : Component { public Mesh sharedMesh, mesh; }
+
+    public class Renderer : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public Material material, sharedMaterial;
+        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
+    }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+    public class MeshRenderer : Renderer { }
+    public class LineRenderer : Renderer
+    {
+        public int positionCount;
+        public float startWidth, endWidth;
+        public Vector3[] positions = new Vector3[0];
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (positions.Length < positionCount) Array.Resize(ref positions, positionCount);
+            positions[index] = position;
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public float emissionRate = 10;
+        public float startLifetime = 5;
+        public float gravityModifier;
+        public Color startColor = Color.white;
+        public bool loop = true;
+        public bool playOnAwake = true;
+        [SerializeField] bool m_Playing;
+        public bool isPlaying => m_Playing;
+        public bool isStopped => !m_Playing;
+        public void Play() { m_Playing = true; }
+        public void Stop() { m_Playing = false; }
+        public void Pause() { m_Playing = false; }
+    }
+
+    public class RuntimeAnimatorController : Object { }
+    public class AnimationClip : Object { }
+    public class AnimatorOverrideController : RuntimeAnimatorController
+    {
+        readonly Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>();
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public AnimationClip this[string name]
+        {
+            get { return overrides.TryGetValue(name, out AnimationClip c) ? c : null; }
+            set { overrides[name] = value; }
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1;
+        [SerializeField] List<string> m_TrueBools = new List<string>();
+        /// <summary>Stand-in only: the triggers set and the states played, in order.</summary>
+        public List<string> triggers = new List<string>();
+        public string playing;
+
+        public void SetBool(string name, bool value)
+        {
+            m_TrueBools.Remove(name);
+            if (value) m_TrueBools.Add(name);
+        }
+        public bool GetBool(string name) => m_TrueBools.Contains(name);
+        public void SetTrigger(string name) => triggers.Add(name);
+        public void Play(string stateName) { playing = stateName; }
+    }
+
+    public class AudioClip : Object { }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop;
+        public float volume = 1;
+        public float pitch = 1;
+        public bool playOnAwake = true;
+        public bool mute;
+        [SerializeField] bool m_Playing;
+        public bool isPlaying => m_Playing;
+        public void Play() { m_Playing = true; }
+        public void Stop() { m_Playing = false; }
+        public void Pause() { m_Playing = false; }
+        public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
+    }
+
+    public class AudioListener : Behaviour { }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60;
+        public float orthographicSize = 5;
+        public bool orthographic;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+                {
+                    Camera c = go.GetComponent<Camera>();
+                    if (c != null && c.enabled) return c;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>A plain perspective view along +z from the camera's position.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 d = p - transform.position;
+            float scale = Screen.height / 2f / (Math.Abs(d.z) < 1e-4f ? 1e-4f : d.z) / (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+            return new Vector3(Screen.width / 2f + d.x * scale, Screen.height / 2f + d.y * scale, d.z);
+        }
+    }
+}
