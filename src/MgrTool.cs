@@ -30,21 +30,27 @@ public class MgrTool : MonoBehaviour
         StartCoroutine(Shake(go.transform, x));
     }
 
+    /// <summary>
+    /// Adds the swing on top of whatever else moves the object (UnderLandTool flies it off while it
+    /// shakes), so only the swing is taken away again.
+    /// </summary>
     IEnumerator Shake(Transform t, float x)
     {
-        Vector3 pos = t.localPosition;
-        Quaternion rot = t.localRotation;
+        float last = 0;
         for (float time = 0; time < ShakeTime && t != null; time += Time.deltaTime)
         {
             float side = Mathf.Sin(time / ShakeTime * Mathf.PI * 4) * (1 - time / ShakeTime);
-            t.localRotation = rot * Quaternion.Euler(0, 0, side * ShakeAngle);
-            t.localPosition = pos + new Vector3(side * x, 0, 0);
+            Swing(t, side - last, x);
+            last = side;
             yield return null;
         }
         if (t != null)
-        {
-            t.localPosition = pos;
-            t.localRotation = rot;
-        }
+            Swing(t, -last, x);
+    }
+
+    static void Swing(Transform t, float side, float x)
+    {
+        t.localRotation = t.localRotation * Quaternion.Euler(0, 0, side * ShakeAngle);
+        t.localPosition += new Vector3(side * x, 0, 0);
     }
 }
