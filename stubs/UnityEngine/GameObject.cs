@@ -58,6 +58,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.FillEmpty(c);
             Attach(c);
             if (Live) World.Wake(c);
             return c;

@@ -74,7 +74,11 @@ namespace UnityEngine
             if (position.HasValue) root.transform.position = position.Value;
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
             foreach (var pair in map)
-                if (pair.Value is Component c && !(c is Transform)) CopyFields(pair.Key, c, map);
+                if (pair.Value is Component c && !(c is Transform))
+                {
+                    CopyFields(pair.Key, c, map);
+                    FillEmpty(c);
+                }
             World.Activate(root);
             return (T)map[original];
         }
@@ -113,6 +117,20 @@ namespace UnityEngine
                     if (ok) f.SetValue(to, v);
                 }
             }
+        }
+
+        /// <summary>As Unity's serializer does, a serialized array, list or string is never null.</summary>
+        internal static void FillEmpty(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f) || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                }
         }
 
         static bool Serialized(FieldInfo f)
