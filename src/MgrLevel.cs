@@ -4,17 +4,23 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Loads scenes: the Fade types fade the screen out over the given time first, the others load at
-/// once.
+/// once. While a fade load is under way further requests are dropped (GOClick repeats its request
+/// every 0.1 s until the scene changes).
 /// </summary>
 public class MgrLevel : MonoBehaviour
 {
+    bool m_Loading;
+
     public void Load(string scene, float time, LoadType type)
     {
+        if (m_Loading)
+            return;
         if (type == LoadType.Default || type == LoadType.StreamAsync)
         {
             SceneManager.LoadScene(scene);
             return;
         }
+        m_Loading = true;
         StartCoroutine(FadeLoad(scene, time));
     }
 
@@ -22,5 +28,7 @@ public class MgrLevel : MonoBehaviour
     {
         yield return StartCoroutine(FadeScene.FadeOut(time));
         SceneManager.LoadScene(scene);
+        yield return null; // the scene changes at the end of this frame
+        m_Loading = false;
     }
 }
