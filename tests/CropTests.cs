@@ -11,13 +11,6 @@ using Xunit;
 /// </summary>
 public class CropTests : SceneTest
 {
-    /// <summary>The exceptions the scripts threw (the stand-in logs them and goes on, as Unity does).</summary>
-    static readonly List<Exception> Errors =
-        (List<Exception>)typeof(StandIn).Assembly.GetType("UnityEngine.World").GetField("Errors").GetValue(null);
-    readonly int errorsBefore = Errors.Count;
-
-    void NoErrors() => Assert.Empty(Errors.Skip(errorsBefore));
-
     // ---- scene and prefab builders ----
 
     static GameObject Child(GameObject parent, string name, float x = 0, float y = 0)
@@ -302,7 +295,6 @@ public class CropTests : SceneTest
         Assert.Equal("", ActiveScene);
         StandIn.Run(0.2f);
         Assert.Equal("selectscene", ActiveScene);
-        NoErrors();
     }
 
     /// <summary>SelectSeed starts the sower its tool's name says ("LightBlue" before "Blue").</summary>
@@ -324,7 +316,6 @@ public class CropTests : SceneTest
         DriveTo(tool, 9);
         Assert.Equal(seeds, sown.childCount);
         Assert.Equal(10f, CarController._instance.MaxSpeed);
-        NoErrors();
     }
 
     [Fact]
@@ -342,7 +333,6 @@ public class CropTests : SceneTest
         Assert.Equal("Wheat", Data.Scene1SeedName);
         Assert.Single(Sounds(), "select-button");
         Assert.Equal(Wheat, GameObject.Find("SeedBox").GetComponent<SpriteRenderer>().color);
-        NoErrors();
     }
 
     [Fact]
@@ -357,7 +347,6 @@ public class CropTests : SceneTest
         Assert.Single(App.MgrAudio.GetComponents<AudioSource>(), a => a.clip.name == "Audio/tractor_speed_up" && a.pitch == 1);
         DriveTo(tool, 0.5f);
         Assert.Equal(2f, CarController._instance.MaxSpeed);
-        NoErrors();
     }
 
     // ---- job 10: spraying by plane ----
@@ -436,7 +425,6 @@ public class CropTests : SceneTest
         Assert.Equal("", ActiveScene);
         StandIn.Run(0.14f);
         Assert.Equal("selectscene", ActiveScene);
-        NoErrors();
     }
 
     static float Pitch(Transform t) => t.eulerAngles.z > 180 ? t.eulerAngles.z - 360 : t.eulerAngles.z;
@@ -466,7 +454,6 @@ public class CropTests : SceneTest
             Assert.True(dy > 0 ? now > before + 5 : now < before - 5, $"pitch {before} -> {now}");
             before = now;
         }
-        NoErrors();
     }
 
     // ---- job 11: harvesting ----
@@ -569,7 +556,6 @@ public class CropTests : SceneTest
         Assert.Equal("", ActiveScene);
         StandIn.Run(0.2f);
         Assert.Equal("selectscene", ActiveScene);
-        NoErrors();
     }
 
     [Fact]
@@ -591,7 +577,6 @@ public class CropTests : SceneTest
         made = outlet.childCount;
         StandIn.Run(1f);
         Assert.Equal(made, outlet.childCount);
-        NoErrors();
     }
 
     [Fact]
@@ -616,7 +601,6 @@ public class CropTests : SceneTest
         DriveTo(cutter, 8);
         Assert.Equal(0f, corn.emissionRate);
         Assert.False(Playing("tractor-havester_loop"));
-        NoErrors();
     }
 
     [Fact]
@@ -638,6 +622,5 @@ public class CropTests : SceneTest
         Assert.True(Vector3.Distance(crow.transform.position, away.transform.position) < 1, "at " + crow.transform.position);
         StandIn.Run(0.1f);
         Assert.True(crow == null);
-        NoErrors();
     }
 }

@@ -27,8 +27,10 @@ public abstract class SceneTest : IDisposable
 
     public void Dispose()
     {
+        Exception thrown = StandIn.Errors.FirstOrDefault();
         StandIn.Clear();
         Directory.Delete(SaveDir, true);
+        Assert.Null(thrown);
     }
 
     /// <summary>An object built inactive, so its fields are set before Awake runs, then switched on.</summary>

@@ -21,6 +21,9 @@ namespace UnityEngine
         }
         public static void Clear() => World.Clear();
 
+        /// <summary>What the scripts threw since the last Clear; as in Unity, each was logged and the frame went on.</summary>
+        public static IReadOnlyList<Exception> Errors => World.Errors;
+
         public static GameObject Prefab(string name)
         {
             var go = new GameObject(name, true);
@@ -53,6 +56,7 @@ namespace UnityEngine
             pendingDestroys.Clear();
             invokes.Clear();
             pendingScene = null;
+            Errors.Clear();
             time = 0;
             frameCount = 0;
             SceneManager.Reset();
@@ -234,8 +238,7 @@ namespace UnityEngine
             return result;
         }
 
-        /// <summary>Exceptions the scripts threw; as in Unity, they are logged and the frame goes on.</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
+        internal static readonly List<Exception> Errors = new List<Exception>();
 
         internal static void Send(GameObject go, string name, object arg, bool hasArg)
         {
