@@ -37,6 +37,10 @@ public class MenuTests : SceneTest
         Assert.Equal("", ActiveScene);
         StandIn.Run(0.2f);
         Assert.Equal("title", ActiveScene);
+        SpriteRenderer cover = GameObject.Find("FadeScene").GetComponent<SpriteRenderer>();
+        Assert.True(cover.color.a > 0.5f);
+        StandIn.Run(0.6f);
+        Assert.Equal(0, cover.color.a);
     }
 
     [Fact]
