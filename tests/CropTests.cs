@@ -404,6 +404,7 @@ public class CropTests : SceneTest
         StandIn.Frame();
         Assert.True(plane.PSt.isPlaying);
         Assert.Equal(ExPlaneState.controller, plane.planeState);
+        Assert.Equal(1, Sounds().Count(s => s == "airplane_start")); // asked every step, played once
         StandIn.Run(0.4f);
         Assert.Equal(new Vector3(0, 0.5f, 0), plane.WheelsTs[0].transform.localPosition);
 
