@@ -187,14 +187,14 @@ public class FieldTests : SceneTest
     static void Down(float x)
     {
         FingerGestures.Touches.Add(new FingerGestures.Finger { Position = new Vector2(x, 300) });
-        Car.SendMessage("OnFingerDown", new FingerEvent { Finger = FingerGestures.Touches.Last(), Position = new Vector2(x, 300) });
+        Car.SendMessage("OnFingerDown", new FingerEvent { Position = new Vector2(x, 300) });
     }
 
     static void Up()
     {
         FingerGestures.Finger finger = FingerGestures.Touches.Last();
         FingerGestures.Touches.Remove(finger);
-        Car.SendMessage("OnFingerUp", new FingerEvent { Finger = finger, Position = finger.Position });
+        Car.SendMessage("OnFingerUp", new FingerEvent { Position = finger.Position });
     }
 
     static void Near(Vector3 want, Vector3 got) =>

@@ -7,7 +7,6 @@ public class FingerGestures : MonoBehaviour
 {
     public class Finger
     {
-        public int Index;
         public Vector2 Position;
     }
 
@@ -18,7 +17,5 @@ public class FingerGestures : MonoBehaviour
 
 public class FingerEvent
 {
-    public FingerGestures.Finger Finger;
     public Vector2 Position;
-    public GameObject Selection;
 }

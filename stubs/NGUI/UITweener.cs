@@ -19,8 +19,6 @@ public abstract class UITweener : MonoBehaviour
     float mStartTime;
     readonly List<Action> mOnFinished = new List<Action>();
 
-    public float tweenFactor => mFactor;
-
     public void AddOnFinished(Action callback) => mOnFinished.Add(callback);
 
     public void PlayForward() => Play(true);

@@ -17,7 +17,6 @@ namespace UnityEngine
         public float inertia = 1;
         public float gravityScale = 1;
         public bool isKinematic;
-        public bool freezeRotation;
         public bool fixedAngle;
         public float drag;
         public float angularDrag = 0.05f;
@@ -47,19 +46,18 @@ namespace UnityEngine
             if (!isKinematic)
             {
                 m_Velocity += m_Force / mass * dt;
-                if (!freezeRotation && !fixedAngle) angularVelocity += m_Torque / inertia * dt * Mathf.Rad2Deg;
+                if (!fixedAngle) angularVelocity += m_Torque / inertia * dt * Mathf.Rad2Deg;
             }
             m_Force = Vector2.zero;
             m_Torque = 0;
             transform.position += (Vector3)(m_Velocity * dt);
-            if (!freezeRotation && !fixedAngle && angularVelocity != 0) transform.Rotate(0, 0, angularVelocity * dt);
+            if (!fixedAngle && angularVelocity != 0) transform.Rotate(0, 0, angularVelocity * dt);
         }
     }
 
     public class PhysicsMaterial2D : Object
     {
         public float friction = 0.4f;
-        public float bounciness;
     }
 
     public class Collider2D : Behaviour
@@ -67,21 +65,15 @@ namespace UnityEngine
         public bool isTrigger;
         public PhysicsMaterial2D sharedMaterial;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
     }
     public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
-    public class PolygonCollider2D : Collider2D { }
-    public class EdgeCollider2D : Collider2D { }
 
     /// <summary>What a collision message carries; the host fills it in.</summary>
     public class Collision2D
     {
         public Collider2D collider;
-        public Vector2 relativeVelocity;
         public GameObject gameObject => collider == null ? null : collider.gameObject;
-        public Transform transform => gameObject?.transform;
-        public Rigidbody2D rigidbody => collider == null ? null : collider.attachedRigidbody;
     }
 
     public struct JointMotor2D
@@ -90,44 +82,24 @@ namespace UnityEngine
         public float maxMotorTorque;
     }
     public class Joint2D : Behaviour { public Rigidbody2D connectedBody; }
-    public class AnchoredJoint2D : Joint2D { public Vector2 anchor, connectedAnchor; }
-    public class HingeJoint2D : AnchoredJoint2D { public bool useMotor; public JointMotor2D motor; }
-    public class WheelJoint2D : AnchoredJoint2D { public bool useMotor; public JointMotor2D motor; }
+    public class HingeJoint2D : Joint2D { public bool useMotor; public JointMotor2D motor; }
 
-    public class Material : Object { }
-    public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
     public class Mesh : Object { }
-    public class MeshFilter : Component { public Mesh sharedMesh, mesh; }
+    public class MeshFilter : Component { }
 
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public Material material, sharedMaterial;
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
     }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
-    public class MeshRenderer : Renderer { }
-    public class LineRenderer : Renderer
-    {
-        public int positionCount;
-        public float startWidth, endWidth;
-        public Vector3[] positions = new Vector3[0];
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (positions.Length < positionCount) Array.Resize(ref positions, positionCount);
-            positions[index] = position;
-        }
-    }
+    public class LineRenderer : Renderer { }
 
     public class ParticleSystem : Component
     {
@@ -136,13 +108,11 @@ namespace UnityEngine
         public float gravityModifier;
         public Color startColor = Color.white;
         public bool loop = true;
-        public bool playOnAwake = true;
         [SerializeField] bool m_Playing;
         public bool isPlaying => m_Playing;
         public bool isStopped => !m_Playing;
         public void Play() { m_Playing = true; }
         public void Stop() { m_Playing = false; }
-        public void Pause() { m_Playing = false; }
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -185,23 +155,15 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1;
         public float pitch = 1;
-        public bool playOnAwake = true;
-        public bool mute;
         [SerializeField] bool m_Playing;
         public bool isPlaying => m_Playing;
         public void Play() { m_Playing = true; }
         public void Stop() { m_Playing = false; }
-        public void Pause() { m_Playing = false; }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
     }
-
-    public class AudioListener : Behaviour { }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float orthographicSize = 5;
-        public bool orthographic;
 
         public static Camera main
         {

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float time => (float)World.time;
         public static float deltaTime => fixedDeltaTime;
         public static float fixedDeltaTime => 0.02f;
-        public static int frameCount => World.frameCount;
     }
 
     public static class Screen
@@ -80,11 +79,7 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values().TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetString(string key, string value) { Values()[key] = value; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) => Values().TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
-        public static void SetInt(string key, int value) => SetString(key, value.ToString(CultureInfo.InvariantCulture));
         public static bool HasKey(string key) => Values().ContainsKey(key);
-        public static void DeleteKey(string key) { Values().Remove(key); Save(); }
-        public static void DeleteAll() { Values().Clear(); Save(); }
     }
 
     public static class Resources
@@ -106,10 +101,6 @@ namespace UnityEngine
 
     public class SerializeField : Attribute { }
     public class HideInInspector : Attribute { }
-    public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }
 
 namespace UnityEngine.SceneManagement

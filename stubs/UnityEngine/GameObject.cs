@@ -105,7 +105,6 @@ namespace UnityEngine
             return World.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             World.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
@@ -142,6 +141,5 @@ namespace UnityEngine
                     World.Call(mb, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -74,9 +73,6 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => World.invokes.Add((this, methodName, World.time + time));
-        public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => i.Item1 == this && i.Item2 == methodName);
-        public void CancelInvoke() => World.invokes.RemoveAll(i => i.Item1 == this);
-        public bool IsInvoking(string methodName) => World.invokes.Exists(i => i.Item1 == this && i.Item2 == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -84,7 +80,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
     }
 }

@@ -39,7 +39,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             World.pendingDestroys.Add((obj, World.time + t));
         }
-        public static void DestroyImmediate(Object obj) => World.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
