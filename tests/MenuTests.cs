@@ -487,7 +487,7 @@ public class MenuTests : SceneTest
         Near(GoShown, y.Go.transform.localPosition);
 
         Fit(y.Harrow, car);
-        StandIn.Run(1.1f); // 0.5 s snap, then 0.5 s back
+        StandIn.Run(2.1f); // 0.5 s snap, the store's answer 1 s later, then 0.5 s back
         Assert.Equal("Plough", App.MgrData.ToolName);
         Assert.All(y.Display.Tools, g => Assert.False(g.activeSelf));
         Assert.True(car.transform.Find("LinkSign/Arrow").gameObject.activeSelf);
@@ -543,12 +543,14 @@ public class MenuTests : SceneTest
         PlaneBeSelected plane = Plane("JetPlane", false);
         StandIn.Run(0.4f);
         plane.SendMessage("OnClick");
-        StandIn.Run(1f);
+        StandIn.Run(1.1f); // the store answers 1 s after the click, when the button's tween has ended
+        Assert.Equal(Vector3.one, plane.transform.localScale);
         Assert.Equal("", ActiveScene);
         Assert.Equal("", App.MgrData.PlaneName);
 
         Store.Billing.SetPaid(true);
         plane.SendMessage("OnClick");
+        Assert.Equal(new[] { "select-button", "select-button" }, Sounds());
         Assert.Equal("JetPlane", App.MgrData.PlaneName);
         StandIn.Run(1f);
         Assert.Equal("scene2", ActiveScene);

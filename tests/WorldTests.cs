@@ -434,7 +434,9 @@ public class WorldTests : SceneTest
         WaterSplash Splash(string name, bool isFall) => Make<WaterSplash>(name, w =>
         {
             w.IsWaterFall = isFall;
-            new GameObject("Ps").AddComponent<ParticleSystem>().transform.SetParent(w.transform, false);
+            ParticleSystem ps = new GameObject("Ps").AddComponent<ParticleSystem>();
+            ps.loop = false; // a puddle's burst; WaterSplash makes a waterfall's loop
+            ps.transform.SetParent(w.transform, false);
         });
         WaterSplash fall = Splash("Waterfall", true), pond = Splash("Pond", false);
         ParticleSystem fallPs = fall.GetComponentInChildren<ParticleSystem>(), pondPs = pond.GetComponentInChildren<ParticleSystem>();
@@ -471,6 +473,12 @@ public class WorldTests : SceneTest
         Assert.True(au.loop && au.isPlaying);
         loop.SendMessage("OnBecameInvisible");
         Assert.False(au.isPlaying);
+
+        int splashes = Sounds().Length;
+        StandIn.Run(7f); // the puddle's 5 s burst, then its particles' 2 s lifetime
+        pond.SendMessage("OnTriggerEnter2D", wheel);
+        Assert.Equal(splashes + 1, Sounds().Length);
+        Assert.True(pondPs.isPlaying);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for Unity's built-in components and assets: Rigidbody2D (velocity moves the body;
 // forces and torque change velocity; no gravity, drag or collisions), colliders, joints and
 // materials (fields only), renderers, ParticleSystem, Animator, AudioSource, Camera and the assets
-// they hold. They keep the state the scripts set so a host or test can read it.
+// they hold. They keep the state the scripts set so a host or test can read it; a burst or a sound
+// that does not loop ends by itself, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -108,10 +109,18 @@ namespace UnityEngine
         public float gravityModifier;
         public Color startColor = Color.white;
         public bool loop = true;
+        public float duration = 5;
         [SerializeField] bool m_Playing;
-        public bool isPlaying => m_Playing;
-        public bool isStopped => !m_Playing;
-        public void Play() { m_Playing = true; }
+        [SerializeField] double m_PlayedAt;
+        /// <summary>A system that does not loop stops once its duration and its particles' lifetime have passed.</summary>
+        public bool isPlaying => m_Playing && (loop || World.time < m_PlayedAt + duration + startLifetime - 1e-4);
+        public bool isStopped => !isPlaying;
+        public void Play()
+        {
+            if (isPlaying) return;
+            m_Playing = true;
+            m_PlayedAt = World.time;
+        }
         public void Stop() { m_Playing = false; }
     }
 
@@ -147,7 +156,11 @@ namespace UnityEngine
         public void Play(string stateName) { playing = stateName; }
     }
 
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        /// <summary>Seconds; a blank placeholder clip lasts 1 s.</summary>
+        public float length = 1;
+    }
 
     public class AudioSource : Behaviour
     {
@@ -156,8 +169,14 @@ namespace UnityEngine
         public float volume = 1;
         public float pitch = 1;
         [SerializeField] bool m_Playing;
-        public bool isPlaying => m_Playing;
-        public void Play() { m_Playing = true; }
+        [SerializeField] double m_PlayedAt;
+        /// <summary>A source that does not loop stops once its clip has played through at its pitch.</summary>
+        public bool isPlaying => m_Playing && (loop || World.time < m_PlayedAt + (clip == null ? 0 : clip.length) / Math.Abs(pitch) - 1e-4);
+        public void Play()
+        {
+            m_Playing = true;
+            m_PlayedAt = World.time;
+        }
         public void Stop() { m_Playing = false; }
     }
 

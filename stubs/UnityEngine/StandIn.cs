@@ -39,6 +39,7 @@ namespace UnityEngine
         internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
         internal static readonly List<(Object, double)> pendingDestroys = new List<(Object, double)>();
         internal static readonly List<(MonoBehaviour, string, double)> invokes = new List<(MonoBehaviour, string, double)>();
+        internal static readonly List<(Action, double)> calls = new List<(Action, double)>();
         internal static double time;
         internal static int frameCount;
         internal static string pendingScene;
@@ -55,6 +56,7 @@ namespace UnityEngine
             kept.Clear();
             pendingDestroys.Clear();
             invokes.Clear();
+            calls.Clear();
             pendingScene = null;
             Errors.Clear();
             time = 0;
@@ -79,6 +81,12 @@ namespace UnityEngine
                 invokes.Remove(inv);
                 if (!inv.Item1.destroyed && inv.Item1.gameObject.activeInHierarchy) Invoke(inv.Item1, inv.Item2, null, false, false);
             }
+            foreach (var call in calls.Where(c => c.Item2 <= time + 1e-4).ToArray())
+            {
+                calls.Remove(call);
+                try { call.Item1(); }
+                catch (Exception e) { Errors.Add(e); Console.Error.WriteLine(e); }
+            }
             foreach (MonoBehaviour b in Behaviours()) if (Ready(b)) Call(b, "LateUpdate");
             foreach (var d in pendingDestroys.Where(d => d.Item2 <= time + 1e-4).ToArray())
             {
@@ -88,6 +96,9 @@ namespace UnityEngine
             if (pendingScene != null) LoadPending();
             time += Time.fixedDeltaTime;
         }
+
+        /// <summary>For stand-ins that answer later (the store): runs the action in the frame that reaches that much game time.</summary>
+        internal static void After(float seconds, Action action) => calls.Add((action, time + seconds));
 
         static bool Ready(MonoBehaviour b) => !b.destroyed && b.enabled && b.started && b.gameObject.Live;
 
