@@ -85,7 +85,7 @@ namespace UnityEngine
             {
                 calls.Remove(call);
                 try { call.Item1(); }
-                catch (Exception e) { Errors.Add(e); Console.Error.WriteLine(e); }
+                catch (Exception e) { Log(e); }
             }
             foreach (MonoBehaviour b in Behaviours()) if (Ready(b)) Call(b, "LateUpdate");
             foreach (var d in pendingDestroys.Where(d => d.Item2 <= time + 1e-4).ToArray())
@@ -237,8 +237,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Errors.Add(e.InnerException);
-                Console.Error.WriteLine(e.InnerException);
+                Log(e.InnerException);
                 return null;
             }
             if (result is IEnumerator r && !returnRoutine)
@@ -250,6 +249,13 @@ namespace UnityEngine
         }
 
         internal static readonly List<Exception> Errors = new List<Exception>();
+
+        /// <summary>As Unity does with what a script throws: logged, and the frame goes on.</summary>
+        static void Log(Exception e)
+        {
+            Errors.Add(e);
+            Console.Error.WriteLine(e);
+        }
 
         internal static void Send(GameObject go, string name, object arg, bool hasArg)
         {
@@ -284,8 +290,7 @@ namespace UnityEngine
                 try { more = e.MoveNext(); }
                 catch (Exception ex)
                 {
-                    Errors.Add(ex);
-                    Console.Error.WriteLine(ex);
+                    Log(ex);
                     End(co);
                     return;
                 }
