@@ -20,6 +20,7 @@ public abstract class SceneTest : IDisposable
         Directory.CreateDirectory(SaveDir);
         Application.persistentDataPath = SaveDir;
         Application.dataPath = SaveDir;
+        Application.platform = RuntimePlatform.LinuxPlayer;
         Store.Billing.SetPaid(false);
         FingerGestures.Touches.Clear();
         UICamera.currentObject = null;

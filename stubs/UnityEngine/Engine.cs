@@ -37,7 +37,7 @@ namespace UnityEngine
             get { Directory.CreateDirectory(m_Persistent); return m_Persistent; }
             set { m_Persistent = value; PlayerPrefs.Reload(); }
         }
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage
         {
             get
