@@ -74,6 +74,10 @@ public class LogoControl : MgrScene
         // With During = 1 the title loads at 7.3 s, unless a click has already loaded it.
         App.MgrTool.YieldMethod(6.3f+During, delegate()
         {          
+            if (m_Click)
+            {
+                return;
+            }
             App.MgrAudio.Play("human_whoosh_2", false, 1,1f);
             App.MgrLevel.Load("title", 2, LoadType.StreamFadeAsync);
 

@@ -62,6 +62,17 @@ public class MenuTests : SceneTest
         Assert.Equal(sounds, Sounds().Length);
     }
 
+    [Fact]
+    public void Logo_ClickJustBeforeTheTimedLoadStopsTheTimedLoad()
+    {
+        LogoControl logo = MakeLogo();
+        StandIn.Run(7.3f);
+        logo.SendMessage("OnClick");
+        StandIn.Run(0.04f);
+        Assert.Equal("title", ActiveScene);
+        Assert.DoesNotContain("human_whoosh_2", Sounds());
+    }
+
     // ---- shared builders ----
 
     static GameObject Child(string name, Transform parent, bool active = true)
