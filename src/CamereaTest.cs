@@ -100,9 +100,9 @@ public class CamereaTest : MonoBehaviour {
             StartCoroutine(ONTweenAlphaFinished());
         } else {
             Targets = GameObject.FindGameObjectWithTag("Car").transform.Find("CameraTarget");
-            // Only a missing target takes the first branch, which then reads Targets.position; a
-            // found target gets the fixed offset (0, 0, -10).
-            if (!Targets) {
+            // A found target keeps the camera's scene height and depth as its offset, lined up on
+            // the target's x; a missing target gets the fixed offset (0, 0, -10).
+            if (Targets) {
                 transform.position = new Vector3(Targets.position.x, transform.position.y, transform.position.z);
                 follow = transform.position - Targets.position;
             } else {
@@ -327,20 +327,19 @@ public class CamereaTest : MonoBehaviour {
             switch (targettype) {
                 case TargertType.Car:
                     if (CarController._instance.carstate == CarState.Normal || CarController._instance.carstate == CarState.DrafCar) {
-                        // fixedDeltaTime is used although this runs from LateUpdate, so the zoom
-                        // speed is tied to the physics step, not the frame time.
-                        timer += Time.fixedDeltaTime;
+                        // Runs from LateUpdate, so the timer and zoom advance by the frame time.
+                        timer += Time.deltaTime;
                         // After 1 second of driving, zoom in to z = -7, unless DontMoveGameObject
                         // has entries; then hold at -10 and restart the timer.
                         if (timer >= 1.0f && DontMoveGameObject.Count <= 0) {
-                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -7f), Smooth * Time.fixedDeltaTime);
+                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -7f), Smooth * Time.deltaTime);
                         } else if (DontMoveGameObject.Count > 0) {
-                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10), Smooth * Time.fixedDeltaTime);
+                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10), Smooth * Time.deltaTime);
                             timer = 0;
                         }
                     } else {
                         timer = 0;
-                        follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10f), Smooth * Time.fixedDeltaTime);
+                        follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10f), Smooth * Time.deltaTime);
                     }
 
                     break;

@@ -190,7 +190,7 @@ public class CarController : CarControllerParent
         if (fingerGesture.Position.x > LeftOrRightScreenPos)
         {
           
-            if (carstate == CarState.RightMove || carstate == CarState.Normal || carstate == CarState.Init)
+            if (carstate == CarState.LeftMove || carstate == CarState.RightMove || carstate == CarState.Normal || carstate == CarState.Init)
             {
               // Braking on a right touch happens only when the car already rolls left faster than
               // 1 unit/s.
@@ -342,7 +342,7 @@ public class CarController : CarControllerParent
         {
             WheelForce = MaxForce / 2;
         }
-        if (MaxSpeed <= -1)
+        if (MaxSpeed <= 3)
         {
             WheelForce = MaxForce / 2;
         }

@@ -385,8 +385,8 @@ public class DriverAnimation : MonoBehaviour {
     /// </summary>
     private void DriverScare()
     {
-        // Scare is consumed the same way as Happy, but this flag starts true and is set true again
-        // on exit rather than by BeScare.
+        // Scare is true on entry, set by BeScare; it is cleared after firing the trigger so the
+        // trigger fires once per visit.
         if (Scare)
         {
             DriverAm.SetBool("Driver", false);
@@ -398,6 +398,7 @@ public class DriverAnimation : MonoBehaviour {
         if (timer >= 1.6f)
         {
             IsDriver = false;
+            Idle = false;
             Scare = true;
             timer = 0;
             Drivetype = DriverType.Driver;
@@ -502,9 +503,7 @@ public class DriverAnimation : MonoBehaviour {
     /// </summary>
     public void PlaySayHiAudio()
     {
-        // Random.Range with ints excludes the upper bound, so only the first two of the three call
-        // sounds can play.
-        App.MgrAudio.Play(CallAudio[Random.Range(0, 2)], false, 1, 1);
+        App.MgrAudio.Play(CallAudio[Random.Range(0, 3)], false, 1, 1);
     }
 
     /// <summary>
@@ -544,7 +543,7 @@ public class DriverAnimation : MonoBehaviour {
         // Unlike BeHappy, scaring is allowed during TitleDrive.
         if (IscanScare)
         {
-            IscanScare = true;
+            Scare = true;
             Drivetype = DriverType.Scare;
             IscanScare = false;
         }

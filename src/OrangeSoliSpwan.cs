@@ -287,6 +287,8 @@ public class OrangeSoliSpwan : SoilSpwan
                 if (transform.position.x<=LeftSpwanSpoilXpos)
                 {
                     go = (GameObject)Instantiate(SoilNamesGm[Length], transform.position, Quaternion.identity);
+                    go.name=SoilNames[Length];
+                    go.transform.parent = SoilParent;
                     IsLandLeftBorder = false;
                 }
             }

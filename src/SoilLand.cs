@@ -17,7 +17,8 @@ public class SoilLand : MonoBehaviour {
     // Use this for initialization
     void Start () 
     {
-        // Random.Range with ints excludes the top, so each plot hides 1 or 2 tools.
+        // Random.Range with ints excludes the top, so each plot hides 1 or 2 tools (no more than it
+        // has slots, see RandomPos).
         _ToolNumbe = Random.Range (1, 3);
         data=Camera.main.GetComponent<SceneData>();
         if(App.MgrData.landState==LandState.Waste)
@@ -49,11 +50,15 @@ public class SoilLand : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Draws distinct tool slots, at most one per physics step, until there are _ToolNumbe of them;
-    /// ends early if there are no slots.
+    /// Draws distinct tool slots, at most one per physics step, until there are _ToolNumbe of them
+    /// (no more than there are slots); ends early if there are no slots.
     /// </summary>
     IEnumerator RandomPos()
     {
+        if(_ToolNumbe>ToolTs.Count)
+        {
+            _ToolNumbe=ToolTs.Count;
+        }
 
         while(true)
         {
@@ -67,8 +72,6 @@ public class SoilLand : MonoBehaviour {
             {
                 SaveRandomIndex.Add(ran);
             }
-            // If ToolTs has fewer slots than _ToolNumbe this is never true and the loop keeps
-            // drawing.
             if(SaveRandomIndex.Count==_ToolNumbe)
             {
                 SpwanToolTs();

@@ -36,6 +36,7 @@ public class UnderLandTool : MonoBehaviour {
 			if (dTime >= time - Time.fixedDeltaTime) {
 				transform.position = TargerPos;
 				ToolTs.PlayForward ();
+				_CanTake = true;
 				break;
 			}
 			yield return new WaitForFixedUpdate ();
@@ -69,6 +70,7 @@ public class UnderLandTool : MonoBehaviour {
 	}
 
 	bool _Isout;
+	bool _CanTake;
 
 	void OnTriggerEnter2D(Collider2D other) {
 		// The tool pops out only once; the Stay handler covers a digger that was already
@@ -97,9 +99,12 @@ public class UnderLandTool : MonoBehaviour {
 	}
 
 	void OnClick() {
+		// Only a tool that has popped out and landed can be taken, and only once: ToolsBag is looked
+		// up when it pops out, and the two flights share their timer and speed.
+		if (!_CanTake)
+			return;
+		_CanTake = false;
 		App.MgrTool.TweenShake (gameObject, 0);
-		// ToolsBag is looked up only when the tool pops out, so a click before that finds no bag
-		// position.
 		StartCoroutine (ToolMoveToCar (_TooLBagTs.position));
 	}
 }

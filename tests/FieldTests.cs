@@ -64,7 +64,7 @@ public class FieldTests : SceneTest
     }
 
     /// <summary>A tractor as the Resources prefab holds it: body, wheels, driver and the ploughs.</summary>
-    static GameObject CarPrefab(string name)
+    static GameObject CarPrefab(string name, bool cameraTarget = true)
     {
         GameObject car = StandIn.Prefab(name);
         car.tag = "Car";
@@ -75,7 +75,7 @@ public class FieldTests : SceneTest
         cc.ISExCar = true;
         (cc.MaxForce, cc.MaxSpeed) = (50, 8);
         cc.Masscenter = Child(car, "Masscenter").transform;
-        Child(car, "CameraTarget", new Vector3(0, 1, 0));
+        if (cameraTarget) Child(car, "CameraTarget", new Vector3(0, 1, 0));
         cc.Wheels = new[] { Wheel(car, "BigWheel", 0.6f), Wheel(car, "SmallWheel", 0.4f) };
         Child(car, "BigWheelTrigger");
         Child(car, "SmallWheelTrigger");
@@ -111,11 +111,11 @@ public class FieldTests : SceneTest
 
     // ---- the field scene ----
 
-    CamereaTest BuildField(float leftPos = -100)
+    CamereaTest BuildField(float leftPos = -100, bool cameraTarget = true)
     {
         UnityEngine.Random.InitState(3);
         foreach (string car in new[] { "redcar", "yellowcar", "bluecar" })
-            Resources.Add("Prefab/" + car, CarPrefab(car));
+            Resources.Add("Prefab/" + car, CarPrefab(car, cameraTarget));
         GameObject plane = StandIn.Prefab("plane2");
         plane.tag = "Plane";
         Child(plane, "CameraTarget");
@@ -158,6 +158,7 @@ public class FieldTests : SceneTest
         return cam = Make<CamereaTest>("Main Camera", c =>
         {
             c.tag = "MainCamera";
+            c.transform.position = new Vector3(0, 3, -10);
             c.gameObject.AddComponent<Camera>();
             SceneData data = c.gameObject.AddComponent<SceneData>();
             data.Soil = Prefabs(new[] { "Soil2", "BlueN", "BlueE" }.Concat(GreenNames).Concat(OrangeNames).ToArray());
@@ -222,17 +223,25 @@ public class FieldTests : SceneTest
         Assert.False(car.transform.Find("犁工具2").gameObject.activeSelf);
         Assert.True(terrain.enabled);
         Assert.Null(terrain.physicsMaterial2D);
-        Near(new Vector3(3, 2, -10), cam.transform.position);   // held at leftPos
+        Near(new Vector3(3, 3, -10), cam.transform.position);   // scene height kept, held at leftPos
         Assert.True(Car.IsBeLeft);
         Car.carstate = CarState.Normal;
         Car.CarBody.velocity = new Vector2(4, 0);
         StandIn.Run(2.6f);                                      // 1 s, then zooms in to -7
         Transform target = car.transform.Find("CameraTarget");
-        Near(target.position + new Vector3(0, 0, -7), cam.transform.position);
+        Near(target.position + new Vector3(0, 1, -7), cam.transform.position);
         Assert.False(Car.IsBeLeft);
         Car.CarStop();
         StandIn.Run(2f);
-        Near(target.position + new Vector3(0, 0, -10), cam.transform.position);
+        Near(target.position + new Vector3(0, 1, -10), cam.transform.position);
+    }
+
+    [Fact]
+    public void FieldSetup_CarWithoutCameraTargetLeavesTheCameraInPlace()
+    {
+        BuildField(cameraTarget: false);
+        StandIn.Frame();
+        Near(new Vector3(0, 3, -10), cam.transform.position);
     }
 
     [Theory]
@@ -397,6 +406,7 @@ public class FieldTests : SceneTest
         Car.transform.rotation = Quaternion.Euler(0, 0, -30);
         StandIn.Frame();
         Assert.Equal(DriverAnimation.DriverType.Scare, Driver);
+        Assert.Equal(new[] { "Scare" }, DriverAnimation._instance.GetComponent<Animator>().triggers);
         StandIn.Run(3.5f);
         Assert.NotEqual(DriverAnimation.DriverType.Scare, Driver);
         StandIn.Run(0.7f);
