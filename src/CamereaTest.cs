@@ -430,12 +430,12 @@ public class CamereaTest : MonoBehaviour {
         string path = string.Empty;
         switch (Application.platform) {
             case RuntimePlatform.Android:
-                // On Android this is a jar: URL inside the APK, which File I/O in ReadLandState
-                // cannot open.
-                path = "jar:file://" + Application.dataPath + "!/assets/";
+                // The app's own folders are read-only on a device (on Android a jar: URL that File
+                // I/O cannot open), so the file is kept in the writable persistentDataPath.
+                path = Application.persistentDataPath;
                 break;
             case RuntimePlatform.IPhonePlayer:
-                path = Application.dataPath + "/Raw";
+                path = Application.persistentDataPath;
                 break;
             case RuntimePlatform.OSXEditor:
                 path = Application.persistentDataPath;

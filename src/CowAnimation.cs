@@ -281,6 +281,7 @@ public class CowAnimation : AnimalAnimationParent
         }
         else if (IsBackRoom)
         {
+            StopCoroutine("Back");
             timer = 0;
             _am.SetBool("BackRoom", false);
             AmState = AnimalState.BackToPos;
@@ -352,6 +353,7 @@ public class CowAnimation : AnimalAnimationParent
         }
         else if (IsBackRoom)
         {
+            StopCoroutine("Back");
             _am.SetBool("BackRoom", false);
             timer = 0;
             AmState = AnimalState.BackToPos;
@@ -405,6 +407,7 @@ public class CowAnimation : AnimalAnimationParent
         }
         else if (IsBackRoom)
         {
+            StopCoroutine("Back");
             timer = 0;
             _am.SetBool("BackRoom", false);
             _am.SetBool("Up", false);

@@ -170,7 +170,8 @@ public class DeerSmartAnimation : AnimalAnimationParent
             }
             if (transform.localPosition.x <= MaxLeftBorder || transform.localPosition.x >= MaxRightBorder)
             {
-                dir = -dir;
+                // Heads inward from the border it passed, so a slowed step back keeps its way.
+                dir = transform.localPosition.x <= MaxLeftBorder ? Vector3.right : -Vector3.right;
                 if (dir == Vector3.right)
                 {
                     transform.localScale = new Vector3(-1, 1, 1);

@@ -62,13 +62,12 @@ public class DurkHouse : MonoBehaviour
     public void BegetUpPos()
     {
         bool can = false;
-        // Only the first three entries are ever tried, and the loop never ends if all three are
-        // busy.
+        // Tries every entry; when all are busy the duck shares the one drawn.
         while (true)
         {
-            int Index = UnityEngine.Random.Range(0, 3);
+            int Index = UnityEngine.Random.Range(0, UpTsAr.Length);
             UpTs.TryGetValue(UpTsAr[Index], out can);
-            if (can)
+            if (can || !UpTs.ContainsValue(true))
             {
                 UpPOs = UpTsAr[Index];
                 UpTs[UpTsAr[Index]] = false;
@@ -85,9 +84,9 @@ public class DurkHouse : MonoBehaviour
         bool can = false;
         while (true)
         {
-            int Index = UnityEngine.Random.Range(0, 3);
+            int Index = UnityEngine.Random.Range(0, DownTsAr.Length);
             DownTs.TryGetValue(DownTsAr[Index], out can);
-            if (can)
+            if (can || !DownTs.ContainsValue(true))
             {
                 DownPos = DownTsAr[Index];
                 DownTs[DownTsAr[Index]] = false;

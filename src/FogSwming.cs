@@ -14,7 +14,7 @@ public class FogSwming : MonoBehaviour
     /// </summary>
     public float RightBorder;
     /// <summary>
-    /// Starts moving left; IsBorder is what would turn it around.
+    /// Starts moving left; IsBorder turns it around at the borders.
     /// </summary>
     private Vector3 dir = -Vector3.right;
 
@@ -33,25 +33,25 @@ public class FogSwming : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        IsBorder();
         FogSwmingMove();
     }
 
     private void FogSwmingMove()
     {
-        // Moves in Update but scales by fixedDeltaTime, so pace depends on frame rate.
-        transform.Translate(dir * Smooth * Time.fixedDeltaTime);
+        transform.Translate(dir * Smooth * Time.deltaTime);
 
     }
 
     public void SwimSpeedChange()
     {
-        // Both speed methods set a fixed value: 0.2 is the starting pace and 1 is the fast pace.
-        Smooth = 0.2f;
+        // Both speed methods set a fixed value: 1 is the fast pace and 0.2 the starting pace.
+        Smooth = 1;
     }
 
     public void SwimSpeedBeBack()
     {
-        Smooth = 1;
+        Smooth = 0.2f;
     }
 
     private void IsBorder()

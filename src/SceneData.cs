@@ -124,9 +124,8 @@ public class SceneData : MonoBehaviour {
     {
         get 
         { 
-            // Reads the key with no fallback to the field's default, so a never-saved plot reads
-            // as an empty string, not "Waste".
-            scene1LandState = PlayerPrefs.GetString("scene1LandState");
+            // A never-saved plot reads as the field's default "Waste", as in the other scenes.
+            scene1LandState = PlayerPrefs.GetString("scene1LandState")==string.Empty?scene1LandState:PlayerPrefs.GetString("scene1LandState");
             // Any stored text other than the four known states is replaced by "Waste" before it is
             // returned.
             if (NoRepetitionString(scene1LandState))

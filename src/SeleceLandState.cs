@@ -41,10 +41,10 @@ public class SeleceLandState : MonoBehaviour {
         switch (Application.platform)
         {
             case RuntimePlatform.Android:
-                filePath = "jar:file://" + Application.dataPath + "!/assets/";
+                filePath = Application.persistentDataPath;
                 break;
             case RuntimePlatform.IPhonePlayer:
-                filePath = Application.dataPath + "/Raw";
+                filePath = Application.persistentDataPath;
                 break;
             case RuntimePlatform.OSXEditor:
                 filePath = Application.persistentDataPath;
@@ -105,6 +105,7 @@ public class SeleceLandState : MonoBehaviour {
             case "Already":
                 landstate = LandState.Already;
                 Already.SetActive(true);
+                Waste.SetActive(false);
                 Pesticide.SetActive(false);
                 harvest.SetActive(false);
                 break;
@@ -113,6 +114,7 @@ public class SeleceLandState : MonoBehaviour {
                 landstate = LandState.Pesticide;
                 Pesticide.SetActive(true);
                 Already.SetActive(false);
+                Waste.SetActive(false);
                 harvest.SetActive(false);
                 PesticidePlantShow();
                 break;
@@ -121,6 +123,7 @@ public class SeleceLandState : MonoBehaviour {
                 harvest.SetActive(true);
                 Pesticide.SetActive(false);
                 Already.SetActive(false);
+                Waste.SetActive(false);
                 harvestPlantShow();
                 break;
             default:

@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// State machine for one sheep. IsCall (set when it becomes visible) takes priority in every state,
-/// then a tap request to go to the shed, then the normal idle timers.
+/// State machine for one sheep. IsCall (set when it becomes visible) takes priority in every state
+/// but the sleep in the shed, then a tap request to go to the shed, then the normal idle timers.
 /// </summary>
 public class SheepSmartAnimation : AnimalAnimationParent
 {
@@ -179,7 +179,7 @@ public class SheepSmartAnimation : AnimalAnimationParent
         _am.SetBool("Walk", false);
         _am.SetBool("Eat", false);
         
-        if (IsCall)
+        if (IsCall && !IsBackRoom)
         {
             _am.SetBool("Sleep", false);
             _am.SetBool("Up",true);
@@ -229,8 +229,11 @@ public class SheepSmartAnimation : AnimalAnimationParent
                     GotoRoomTimer = 0;
                     _am.SetBool("Up", false);
                     _am.SetBool("BackRoom", false);
-                    // Leaving the shed frees the first slot for the next sheep.
-                    FirstRoomIsEmpty = true;
+                    // Leaving the first slot frees it for the next sheep.
+                    if (GotempTs == RoomFinally[0].position)
+                    {
+                        FirstRoomIsEmpty = true;
+                    }
                     AmState = AnimalState.BackToPos;
                 }
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -141,9 +142,30 @@ public class WorldTests : SceneTest
     }
 
     [Fact]
+    public void Cow_ReleasedCowsOldTimerDoesNotSendTheNextCowOut()
+    {
+        Driver();
+        Transform room = At("Room", -2.01f), shed = At("RoomFinally", -3);
+        CowAnimation a = Cow(0, room, shed), b = Cow(1, room, shed);
+        CowAnimation.CwAmList.Clear();
+        StandIn.Frame();
+        a.AmState = AnimalState.Walk;
+        b.AmState = AnimalState.DownFoot; // b lies where it is until it is tapped
+        a.SendMessage("OnClick");
+        Assert.True(RunUntil(() => a.AmState == AnimalState.DownFoot, 5));
+        // a has got up in the shed, as it does 4 to 6 s after lying down, when b is tapped.
+        a.AmState = AnimalState.UpFoot;
+        b.SendMessage("OnClick");
+        Assert.True(RunUntil(() => b.AmState == AnimalState.DownFoot, 8));
+        Assert.InRange(b.transform.position.x, -3.05f, -2.95f);
+        Assert.False(RunUntil(() => b.IsBackRoom, 5.9f));
+    }
+
+    [Fact]
     public void Sheep_FirstIntoTheShedTakesSlotZeroTheNextSlotOne_BothComeOut()
     {
         Driver();
+        FieldCamera();
         SheepSmartAnimation.FirstRoomIsEmpty = true;
         Transform room = At("Room", -2.01f);
         Transform[] slots = { At("Slot0", -3), At("Slot1", -4) };
@@ -165,6 +187,8 @@ public class WorldTests : SceneTest
         Assert.InRange(sheep[0].transform.position.x, -3.05f, -2.95f);
         Assert.InRange(sheep[1].transform.position.x, -4.05f, -3.95f);
         Assert.False(SheepSmartAnimation.FirstRoomIsEmpty);
+        // Scrolling into view while asleep in the shed does not cut the stay short.
+        sheep[0].SendMessage("OnBecameVisible");
 
         Assert.True(RunUntil(() => sheep.All(s => s.AmState == AnimalState.Walk), 20));
         Assert.True(SheepSmartAnimation.FirstRoomIsEmpty);
@@ -240,6 +264,27 @@ public class WorldTests : SceneTest
     }
 
     [Fact]
+    public void Deer_EntranceLeapTurnsBackAtABorderEvenWhenItSlowsThere()
+    {
+        Driver();
+        FieldCamera();
+        DeerSmartAnimation deer = Animal<DeerSmartAnimation>("Deer", 0, d =>
+        {
+            d.GlassRenders = new SpriteRenderer[0];
+            d.LeftLimit = -2;
+            d.RightLimit = 2;
+            d.MaxLeftBorder = -0.9f;
+            d.MaxRightBorder = 0.9f;
+        });
+        StandIn.Frame();
+        deer.SendMessage("OnBecameVisible");
+        Assert.True(RunUntil(() => Math.Abs(deer.transform.position.x) >= 0.9f, 2));
+        // The leap's animation slows it just past the border: one step back does not clear it.
+        deer.SendMessage("one");
+        Assert.True(RunUntil(() => Math.Abs(deer.transform.position.x) < 0.9f, 0.2f));
+    }
+
+    [Fact]
     public void Duck_TappedTakesAFreeNestBoxAndFreesItAfterItsNap()
     {
         Driver();
@@ -273,6 +318,33 @@ public class WorldTests : SceneTest
     }
 
     [Fact]
+    public void Duck_TakesAFreeBoxPastTheThird_AndATapStillEndsWhenAllAreTaken()
+    {
+        Driver();
+        FieldCamera();
+        Transform[] up = Enumerable.Range(0, 4).Select(i => At("Up" + i, 2 + i, 2)).ToArray();
+        Transform[] down = Enumerable.Range(0, 4).Select(i => At("Down" + i, 2 + i, 1)).ToArray();
+        DurkHouse house = Make<DurkHouse>("DurkHouse", h =>
+        {
+            h.UpTsAr = up;
+            h.DownTsAr = down;
+            h.UpPosStart = At("UpStart", 1, 2);
+            h.DownPosStart = At("DownStart", 1, 1);
+        });
+        DurkAnimation[] ducks = new[] { 0f, 1f }.Select(x => Animal<DurkAnimation>("Duck", x, d => { d.LeftLimt = -2; d.RightLimt = 2; })).ToArray();
+        StandIn.Frame();
+        for (int i = 0; i < 3; i++) house.UpTs[up[i]] = house.DownTs[down[i]] = false;
+        // A tap that never returns fails here instead of hanging the run.
+        bool Tap(DurkAnimation d) => Task.Run(() => d.SendMessage("OnClick")).Wait(2000);
+
+        Assert.True(Tap(ducks[0]));
+        Assert.NotEqual(house.UpTs[up[3]], house.DownTs[down[3]]);
+        house.UpTs[up[3]] = house.DownTs[down[3]] = false;
+        Assert.True(Tap(ducks[1]));
+        Assert.True(RunUntil(() => ducks.All(d => d.durkstate == DurkAnimation.DurkState.Sleep), 15));
+    }
+
+    [Fact]
     public void WhichCowShow_TheLowerCowIsDrawnInFront()
     {
         SpriteRenderer[] cows = new[] { 1f, 3f, 2f }.Select(y =>
@@ -294,10 +366,15 @@ public class WorldTests : SceneTest
     }
 
     [Fact]
-    public void Critters_InsectHoversByItsSpot_FishIgnoresTapsForASecond()
+    public void Critters_InsectHoversByItsSpot_FishIgnoresTapsForASecondAndTurnsAtItsBorders()
     {
         InsectMove bug = Make<InsectMove>("Insect", b => b.transform.position = new Vector3(5, 1, 0));
-        FogSwming fish = Make<FogSwming>("Fish", f => f.gameObject.AddComponent<TweenScale>().enabled = false);
+        FogSwming fish = Make<FogSwming>("Fish", f =>
+        {
+            f.gameObject.AddComponent<TweenScale>().enabled = false;
+            f.LeftBorder = -0.5f;
+            f.RightBorder = 0.5f;
+        });
         StandIn.Frame();
         fish.SendMessage("OnClick");
         StandIn.Run(0.1f);
@@ -319,6 +396,8 @@ public class WorldTests : SceneTest
         }
         Assert.InRange(min, 4.898f, 4.9f);
         Assert.InRange(max, 5.1f, 5.102f);
+        // Meanwhile the fish turned at its borders instead of drifting off.
+        Assert.InRange(fish.transform.position.x, -0.51f, 0.51f);
     }
 
     // ---- 13. Saved progress ----
@@ -327,10 +406,7 @@ public class WorldTests : SceneTest
     public void SavedProgress_DefaultsThenSavedValuesAreReadBackAfterARestart()
     {
         SceneData data = Make<SceneData>("Main Camera");
-        // Plot 1's getter has no fallback to its "Waste" field: unsaved it reads "", which the
-        // field camera's and the map's switches take as Waste.
-        Assert.Equal("", data.Scene1LandState);
-        Assert.Equal(new[] { "Pesticide", "harvest", "Already" }, new[] { data.Scene2LandState, data.Scene3LandState, data.Scene4LandState });
+        Assert.Equal(new[] { "Waste", "Pesticide", "harvest", "Already" }, new[] { data.Scene1LandState, data.Scene2LandState, data.Scene3LandState, data.Scene4LandState });
         Assert.Equal(new[] { "Corn", "Soybean", "Sunflower", "Corn" }, new[] { data.Scene1SeedName, data.Scene2SeedName, data.Scene3SeedName, data.Scene4SeedName });
         Assert.Equal("OrangeSoilLand1", data.Scene1LandName);
 
@@ -374,6 +450,11 @@ public class WorldTests : SceneTest
         File.WriteAllLines(LandStateFile, new[] { "Already", "Pesticide", "harvest", "Flooded" });
         cam.WriteLandState();
         Assert.Equal(new[] { "Already", "Pesticide", "harvest", "Waste" }, File.ReadAllLines(LandStateFile));
+
+        // On an Android device the file is kept in the writable persistentDataPath.
+        Application.platform = RuntimePlatform.Android;
+        cam.WriteLandState();
+        Assert.Equal(new[] { "Waste", "Waste", "Waste", "Already" }, File.ReadAllLines(Path.Combine(Application.persistentDataPath, "LandState.txt")));
     }
 
     [Fact]
@@ -406,7 +487,13 @@ public class WorldTests : SceneTest
         plot.GetLandState();
         Assert.Equal(LandState.harvest, plot.landstate);
         Assert.True(plot.harvest.activeSelf);
+        Assert.False(plot.Waste.activeSelf);
         Assert.Equal(new[] { false, true }, crops.Select(c => c.activeSelf));
+
+        Application.platform = RuntimePlatform.Android;
+        plot.GetLandState();
+        Assert.Equal(new[] { "Waste", "Waste", "Waste", "Waste" }, File.ReadAllLines(Path.Combine(Application.persistentDataPath, "LandState.txt")));
+        Assert.True(plot.Waste.activeSelf);
     }
 
     // ---- 15. Scenery and effects ----
@@ -430,6 +517,9 @@ public class WorldTests : SceneTest
     [Fact]
     public void Water_SplashPlaysOneOfFiveSounds_WaterfallScaresAndStops_LoopPlaysInView()
     {
+        // A seed whose first two splashes draw different sounds (the same sound twice is one
+        // source), so the count below does not depend on what earlier tests drew.
+        UnityEngine.Random.InitState(1);
         DriverAnimation driver = Driver();
         WaterSplash Splash(string name, bool isFall) => Make<WaterSplash>(name, w =>
         {
