@@ -346,21 +346,21 @@ public class CamereaTest : MonoBehaviour {
                 case TargertType.Plane:
                     switch (ExPlaneParent._instance.planeState) {
                         case ExPlaneState.PlaneIdel:
-                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10f), Smooth * Time.fixedDeltaTime);
+                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10f), Smooth * Time.deltaTime);
                             break;
                         case ExPlaneState.Uping:
-                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -12f), Smooth * Time.fixedDeltaTime);
+                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -12f), Smooth * Time.deltaTime);
                             break;
                         case ExPlaneState.LowFly:
-                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -12f), Smooth * Time.fixedDeltaTime);
+                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -12f), Smooth * Time.deltaTime);
                             break;
                         case ExPlaneState.MiddleFly:
-                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -14f), Smooth * Time.fixedDeltaTime);
+                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -14f), Smooth * Time.deltaTime);
                             break;
                         case ExPlaneState.HighFly:
                             // Depth grows with flight height: idle -10, low or rising -12, middle
                             // -14, high -20.
-                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -20f), Smooth * Time.fixedDeltaTime);
+                            follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -20f), Smooth * Time.deltaTime);
                             break;
                         case ExPlaneState.Landing:
                             ExPlaneParent._instance.planeCamrea = ExPlaneParent.ControlPlaneCameraState.Loading;
@@ -569,11 +569,11 @@ public class CamereaTest : MonoBehaviour {
 
                 // When rising, offset falls to -UpDis, so the view leads ahead of the plane by up
                 // to UpDis (1.5, or 3 on wide screens).
-                offset -= PlaneSmooth * Time.fixedDeltaTime;
+                offset -= PlaneSmooth * Time.deltaTime;
                 if (offset <= -UpDis) {
                     offset = -UpDis;
                 }
-                follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -12), Smooth * 0.2f * Time.fixedDeltaTime);
+                follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -12), Smooth * 0.2f * Time.deltaTime);
                 transform.position = Targets.position + follow - new Vector3(offset, 0, 0);
                 break;
             case ExPlaneParent.ControlPlaneCameraState.Normal:
@@ -589,9 +589,9 @@ public class CamereaTest : MonoBehaviour {
                 }
 
                 if (offset > 2) {
-                    offset -= PlaneSmooth * Time.fixedDeltaTime;
+                    offset -= PlaneSmooth * Time.deltaTime;
                 } else if (offset < 2) {
-                    offset += PlaneSmooth * Time.fixedDeltaTime;
+                    offset += PlaneSmooth * Time.deltaTime;
 
                 }
                 // Snaps to 2 within 0.05, so the offset stops moving back and forth around 2
@@ -599,7 +599,7 @@ public class CamereaTest : MonoBehaviour {
                 if (Mathf.Abs(offset - 2) <= 0.05f) {
                     offset = 2;
                 }
-                follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10), Smooth * 0.2f * Time.fixedDeltaTime);
+                follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10), Smooth * 0.2f * Time.deltaTime);
                 transform.position = Targets.position + follow - new Vector3(offset, 0, 0);
                 break;
             case ExPlaneParent.ControlPlaneCameraState.addSpeed:
@@ -626,14 +626,14 @@ public class CamereaTest : MonoBehaviour {
                 }
                 // When speeding up, the offset grows to 5, and the camera hands over to Uping only
                 // once the plane still has AddSpeedForce above 0.
-                offset += PlaneSmooth * Time.fixedDeltaTime;
+                offset += PlaneSmooth * Time.deltaTime;
                 if (offset >= 5) {
                     offset = 5;
                     if (Targets.root.GetComponent<ExPlane>().AddSpeedForce > 0) {
                         ExPlaneParent._instance.planeCamrea = ExPlaneParent.ControlPlaneCameraState.Uping;
                     }
                 }
-                follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10), Smooth * 0.2f * Time.fixedDeltaTime);
+                follow = Vector3.MoveTowards(follow, new Vector3(follow.x, follow.y, -10), Smooth * 0.2f * Time.deltaTime);
                 transform.position = Targets.position + follow - new Vector3(offset, 0, 0);
                 break;
             case ExPlaneParent.ControlPlaneCameraState.Loading:
@@ -642,10 +642,10 @@ public class CamereaTest : MonoBehaviour {
                 PlaneLowAudio.Stop();
 
                 if (offset > 0) {
-                    offset -= PlaneSmooth * Time.fixedDeltaTime;
+                    offset -= PlaneSmooth * Time.deltaTime;
 
                 } else if (offset < 0) {
-                    offset += PlaneSmooth * Time.fixedDeltaTime;
+                    offset += PlaneSmooth * Time.deltaTime;
 
                 }
                 if (Mathf.Abs(offset) <= 0.05f) {
@@ -653,7 +653,7 @@ public class CamereaTest : MonoBehaviour {
                 }
                 // When landing, both the x offset and follow.x go back to 0, so the camera centres
                 // on the plane.
-                follow = Vector3.MoveTowards(follow, new Vector3(0, follow.y, -10), Smooth * 0.2f * Time.fixedDeltaTime);
+                follow = Vector3.MoveTowards(follow, new Vector3(0, follow.y, -10), Smooth * 0.2f * Time.deltaTime);
                 transform.position = Targets.position + follow - new Vector3(offset, 0, 0);
                 break;
             case ExPlaneParent.ControlPlaneCameraState.Stop:
