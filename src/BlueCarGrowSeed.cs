@@ -121,8 +121,8 @@ public class BlueCarGrowSeed : MonoBehaviour
         _SeedParent = GameObject.Find("ToolGm/LandSeedShow/Land" + LandNumber.ToString() + "SeedShow").transform;
         LandNumber++;
         SeedPrefaGm = Camera.main.GetComponent<SceneData>().GetGrowSeed();
-        int ICount = 0;
-        int JCount = 0;
+        int ICount = -1;
+        int JCount = -1;
         float OrlXdis = 1;
         bool StartGrow = false;
 

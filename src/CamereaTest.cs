@@ -141,9 +141,9 @@ public class CamereaTest : MonoBehaviour {
                             }
                             break;
                         case TargertType.Plane:
-                            // In other plane states the position is written by ControlPlaneCamera
-                            // inside CameraCloser instead.
-                            if (ExPlaneParent._instance.planeState == ExPlaneState.controller || ExPlaneParent._instance.planeState == ExPlaneState.Uping) {
+                            // In controller and landing states the position, with its sideways
+                            // offset, is written by ControlPlaneCamera inside CameraCloser instead.
+                            if (ExPlaneParent._instance.planeState == ExPlaneState.Uping) {
                                 transform.position = Targets.position + follow;
                             }
                             break;

@@ -74,8 +74,7 @@ public class ExPlane : ExPlaneParent
 		DownPos = GameObject.Find("DownPos").transform;
 
 		Rg=GetComponent<Rigidbody2D>();
-		Masscenter.position = Rg.centerOfMass;
-		Rg.centerOfMass = Masscenter.position;
+		Rg.centerOfMass = Masscenter.localPosition;
 
 		CircleColider = GetComponent<CircleCollider2D>();
 
@@ -288,7 +287,7 @@ public class ExPlane : ExPlaneParent
 
 		// Layer 5 is Unity's UI layer. While the Home button is under the finger, the plane keeps
 		// flying on autopilot instead of steering.
-		if (go.layer == 5 && go.name == "Home") {
+		if (go != null && go.layer == 5 && go.name == "Home") {
 			AutoMove ();
 			return;
 		}

@@ -52,13 +52,17 @@ public class Scarecrow : MonoBehaviour {
     }
 
     private bool drop = false;
+    private bool flying = false;
 
     /// <summary>
-    /// Every time it becomes visible it starts a flight and scares the driver; the object is
-    /// destroyed once the flight ends.
+    /// The first time it becomes visible it starts its one flight and scares the driver; the
+    /// object is destroyed once the flight ends.
     /// </summary>
     void OnBecameVisible()
     {
+        if (flying)
+            return;
+        flying = true;
         StartCoroutine(ScareCrowMove());
         DriverAnimation._instance.BeScare();
     }

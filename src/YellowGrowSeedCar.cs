@@ -179,8 +179,8 @@ public class YellowGrowSeedCar : MonoBehaviour {
 			// NowSoilLand is assumed non-null here, which holds only after a SoilGround enter has
 			// set it.
 			if (!NowSoilLand.Growed) {
-				if (transform.position.x > other.GetComponent<SoilLand> ().LeftTriggerTs.position.x) {
-					if (transform.position.x < other.GetComponent<SoilLand> ().RightTriggerTs.position.x) {
+				if (transform.position.x > NowSoilLand.LeftTriggerTs.position.x) {
+					if (transform.position.x < NowSoilLand.RightTriggerTs.position.x) {
 						IsInLand = true;
 					} else {
 						IsInLand = false;

@@ -407,6 +407,9 @@ public class CropTests : SceneTest
         Assert.Equal(1, Sounds().Count(s => s == "airplane_start")); // asked every step, played once
         StandIn.Run(0.4f);
         Assert.Equal(new Vector3(0, 0.5f, 0), plane.WheelsTs[0].transform.localPosition);
+        // Under control the camera keeps its sideways offset from the plane.
+        CamereaTest cam = Camera.main.GetComponent<CamereaTest>();
+        Assert.True(cam.transform.position.x < cam.Targets.position.x + cam.follow.x - 0.5f, "camera x " + cam.transform.position.x);
 
         FingerGestures.Touches.Clear();
         plane.SendMessage("OnFingerUp");
@@ -440,6 +443,7 @@ public class CropTests : SceneTest
         plane.SendMessage("OnFingerDown", new FingerEvent());
         for (int i = 0; i < 200 && plane.planeState != ExPlaneState.controller; i++) StandIn.Frame();
         Assert.Equal(ExPlaneState.controller, plane.planeState);
+        UICamera.currentObject = null; // no UI element under the finger
 
         float before = Pitch(plane.transform);
         foreach (float dy in new[] { 300f, -300f })
