@@ -137,7 +137,7 @@ public class CarController : CarControllerParent
         }
          GameObject go = UICamera.currentObject;
         // Touches on fans, underground tools, animals or the Home button must not drive the car.
-        if (go.CompareTag("AirFan") || go.CompareTag("UnderGroundTool")|| go.CompareTag("Animal") || go.name== "Home" )
+        if (go != null && (go.CompareTag("AirFan") || go.CompareTag("UnderGroundTool")|| go.CompareTag("Animal") || go.name== "Home") )
         {
             return;
         }

@@ -389,6 +389,9 @@ public class FieldTests : SceneTest
         UICamera.currentObject = new GameObject("Home");
         Down(1500);
         Assert.Equal(CarState.Idel, Car.carstate);
+        UICamera.currentObject = null;                           // nothing under the finger: it drives
+        Down(1500);
+        Assert.Equal(CarState.RightMove, Car.carstate);
         UICamera.currentObject = bg;
         Car.CarStop();
         Down(1500);
