@@ -229,19 +229,21 @@ public class WorldTests : SceneTest
         Assert.False(frog.GetComponent<Animator>().GetBool("Scar"));
     }
 
+    static DeerSmartAnimation Deer(float border) => Animal<DeerSmartAnimation>("Deer", 0, d =>
+    {
+        d.GlassRenders = new SpriteRenderer[0];
+        d.LeftLimit = -2;
+        d.RightLimit = 2;
+        d.MaxLeftBorder = -border;
+        d.MaxRightBorder = border;
+    });
+
     [Fact]
     public void Deer_LeapsWhenItComesIntoView_AnswersTapsOnlyAfterThat()
     {
         Driver();
         CamereaTest cam = FieldCamera();
-        DeerSmartAnimation deer = Animal<DeerSmartAnimation>("Deer", 0, d =>
-        {
-            d.GlassRenders = new SpriteRenderer[0];
-            d.LeftLimit = -2;
-            d.RightLimit = 2;
-            d.MaxLeftBorder = -50;
-            d.MaxRightBorder = 50;
-        });
+        DeerSmartAnimation deer = Deer(50);
         StandIn.Frame();
         AnimalState before = deer.AmState;
         deer.SendMessage("OnClick");
@@ -268,14 +270,7 @@ public class WorldTests : SceneTest
     {
         Driver();
         FieldCamera();
-        DeerSmartAnimation deer = Animal<DeerSmartAnimation>("Deer", 0, d =>
-        {
-            d.GlassRenders = new SpriteRenderer[0];
-            d.LeftLimit = -2;
-            d.RightLimit = 2;
-            d.MaxLeftBorder = -0.9f;
-            d.MaxRightBorder = 0.9f;
-        });
+        DeerSmartAnimation deer = Deer(0.9f);
         StandIn.Frame();
         deer.SendMessage("OnBecameVisible");
         Assert.True(RunUntil(() => Math.Abs(deer.transform.position.x) >= 0.9f, 2));
