@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 (sowing an Already plot), 10 (spraying a Pesticide plot by plane) and 11 (harvesting).
+/// Sowing an Already plot, spraying a Pesticide plot by plane, and harvesting.
 /// Each test builds the field scene as it is held (camera with SceneData and CamereaTest, the plot's
 /// end record, shade, seed parents) and the vehicle prefab that CamereaTest creates in Awake.
 /// </summary>
@@ -144,7 +144,7 @@ public class CropTests : SceneTest
         car.CarBody.velocity = Vector2.zero;
     }
 
-    // ---- job 9: sowing ----
+    // ---- sowing ----
 
     static readonly Color Corn = new Color(1, 0.5f, 0, 1), Wheat = new Color(1, 0.9f, 0.2f, 1);
 
@@ -349,7 +349,7 @@ public class CropTests : SceneTest
         Assert.Equal(2f, CarController._instance.MaxSpeed);
     }
 
-    // ---- job 10: spraying by plane ----
+    // ---- spraying by plane ----
 
     /// <summary>The chosen plane's prefab; it waits (WatchPaste) until the camera's intro hands it over.</summary>
     static GameObject Plane()
@@ -461,7 +461,7 @@ public class CropTests : SceneTest
         }
     }
 
-    // ---- job 11: harvesting ----
+    // ---- harvesting ----
 
     /// <summary>A pooled crop sprite: its tween flies it out and, when the tween ends, it drops.</summary>
     static GameObject CropSprite(string name)

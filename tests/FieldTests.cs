@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6 (field setup), 7 (driving) and 8 (ploughing a Waste plot). BuildField makes a field scene
+/// Field setup, driving and ploughing a Waste plot. BuildField makes a field scene
 /// the way the scene and the Resources prefabs hold it: the main camera with CamereaTest and
 /// SceneData, the weather scenery, the terrain, the left border, the plot (SoilLand, the end
 /// record), and the vehicle prefabs that CamereaTest asks MgrPrefab for.
@@ -205,7 +205,7 @@ public class FieldTests : SceneTest
 
     static DriverAnimation.DriverType Driver => DriverAnimation._instance.Drivetype;
 
-    // ---- job 6: field setup ----
+    // ---- field setup ----
 
     [Fact]
     public void FieldSetup_WastePlotMakesRedCarSunSceneryAndCameraFollowsToLeftPos()
@@ -329,7 +329,7 @@ public class FieldTests : SceneTest
         Assert.Equal(CarState.LeftMove, Car.carstate);
     }
 
-    // ---- job 7: driving ----
+    // ---- driving ----
 
     [Fact]
     public void Driving_FingerSideDrivesWheelsFingerAgainstMotionBrakesLiftingCoasts()
@@ -493,7 +493,7 @@ public class FieldTests : SceneTest
         Assert.Equal(200, lt.TransLateTs.position.x);
     }
 
-    // ---- job 8: ploughing a Waste plot ----
+    // ---- ploughing a Waste plot ----
 
     [Fact]
     public void Ploughing_LaysSoilBetweenTriggersAtCappedSpeedThenSavesAlreadyAndLoadsSelect()

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 12 (animals), 13 (saved progress) and 15 (scenery and effects).</summary>
+/// <summary>Animals, saved progress, and scenery and effects.</summary>
 public class WorldTests : SceneTest
 {
     static Transform At(string name, float x, float y = 0)
