@@ -259,7 +259,7 @@ public class CamereaTest : MonoBehaviour {
     /// </summary>
     string ReadLandState() {
         string state = "Waste";
-        string path = GetDifferentSystemFilthPath() + "/LandState.txt";
+        string path = GetDifferentSystemFilePath() + "/LandState.txt";
         string[] AllData;
 
         try {
@@ -309,7 +309,7 @@ public class CamereaTest : MonoBehaviour {
     /// Rewrites only this scene's line and keeps the others; requires the file to exist.
     /// </summary>
     void Write(string State) {
-        string filePath = GetDifferentSystemFilthPath() + "/LandState.txt";
+        string filePath = GetDifferentSystemFilePath() + "/LandState.txt";
         string[] currentData = File.ReadAllLines(filePath);
         if (LineNUmber != 0) {
             currentData[LineNUmber - 1] = State;
@@ -425,7 +425,7 @@ public class CamereaTest : MonoBehaviour {
     /// 判断操作设备
     /// </summary>
     /// <returns></returns>
-    string GetDifferentSystemFilthPath() {
+    string GetDifferentSystemFilePath() {
         string path = string.Empty;
         switch (Application.platform) {
             case RuntimePlatform.Android:
@@ -672,9 +672,9 @@ public class CamereaTest : MonoBehaviour {
     /// while climbing.
     /// </summary>
     void Screendistinguish() {
-        float d = (float)Screen.width / (float)Screen.height;
+        float aspect = (float)Screen.width / (float)Screen.height;
 
-        if (d > 1.7f)
+        if (aspect > 1.7f)
             UpDis = 3;
     }
 

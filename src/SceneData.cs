@@ -128,7 +128,7 @@ public class SceneData : MonoBehaviour {
             scene1LandState = PlayerPrefs.GetString("scene1LandState")==string.Empty?scene1LandState:PlayerPrefs.GetString("scene1LandState");
             // Any stored text other than the four known states is replaced by "Waste" before it is
             // returned.
-            if (NoRepetitionString(scene1LandState))
+            if (IsUnknownLandState(scene1LandState))
             {
                 scene1LandState = "Waste";
             }
@@ -142,7 +142,7 @@ public class SceneData : MonoBehaviour {
     {
         get {
             scene2LandState = PlayerPrefs.GetString("scene2LandState")==string.Empty?scene2LandState:PlayerPrefs.GetString("scene2LandState");
-            if (NoRepetitionString(scene2LandState))
+            if (IsUnknownLandState(scene2LandState))
             {
                 scene2LandState = "Waste";
             }
@@ -156,7 +156,7 @@ public class SceneData : MonoBehaviour {
 
         get {
             scene3LandState = PlayerPrefs.GetString("scene3LandState")==string.Empty?scene3LandState:PlayerPrefs.GetString("scene3LandState");
-            if (NoRepetitionString(scene3LandState))
+            if (IsUnknownLandState(scene3LandState))
             {
                 scene3LandState = "Waste";
             }
@@ -170,7 +170,7 @@ public class SceneData : MonoBehaviour {
         get
         {
             scene4LandState = PlayerPrefs.GetString("scene4LandState")==string.Empty?scene4LandState:PlayerPrefs.GetString("scene4LandState");
-            if (NoRepetitionString(scene4LandState))
+            if (IsUnknownLandState(scene4LandState))
             {
                 scene4LandState = "Waste";
             }
@@ -207,7 +207,7 @@ public class SceneData : MonoBehaviour {
     /// <returns></returns>
     public GameObject GetSoil(string SoilName)
     {
-        GameObject ga = null;
+        GameObject soil = null;
         for (int i = 0; i < Soil.Length; i++)
         {
             // Matches on the GameObject name, so asset names must equal the stored strings
@@ -215,10 +215,10 @@ public class SceneData : MonoBehaviour {
             // null.
             if (Soil[i].name == SoilName)
             {
-                ga = Soil[i];
+                soil = Soil[i];
             }
         }
-        return ga;
+        return soil;
 
     }
 
@@ -228,7 +228,7 @@ public class SceneData : MonoBehaviour {
     /// <returns></returns>
     public GameObject GetGrowSeed()
     {
-        GameObject ga = null;
+        GameObject seed = null;
         // Only map ids 1 to 4 are handled; any other id returns null.
         if (SceneId == 1)
         {
@@ -236,7 +236,7 @@ public class SceneData : MonoBehaviour {
             {
                 if (GrowSeed[i].name == Scene1SeedName)
                 {
-                    ga = GrowSeed[i];
+                    seed = GrowSeed[i];
                 }
             }
         }
@@ -246,7 +246,7 @@ public class SceneData : MonoBehaviour {
             {
                 if (GrowSeed[i].name == Scene2SeedName)
                 {
-                    ga = GrowSeed[i];
+                    seed = GrowSeed[i];
                 }
             }
         }
@@ -256,7 +256,7 @@ public class SceneData : MonoBehaviour {
             {
                 if (GrowSeed[i].name == Scene3SeedName)
                 {
-                    ga = GrowSeed[i];
+                    seed = GrowSeed[i];
                 }
             }
         }
@@ -266,48 +266,48 @@ public class SceneData : MonoBehaviour {
             {
                 if (GrowSeed[i].name == Scene4SeedName)
                 {
-                    ga = GrowSeed[i];
+                    seed = GrowSeed[i];
                 }
             }
         }
 
-        return ga;
+        return seed;
     }
 
     public GameObject GetUnderTool(string ToolName)
     {
-        GameObject gm = null;
+        GameObject tool = null;
         for (int i = 0; i < UnderLandTool.Length; i++)
         {
             if (UnderLandTool[i].name == ToolName)
             {
-               gm= UnderLandTool[i];    
+               tool= UnderLandTool[i];    
             }
         }
-        return gm;
+        return tool;
     }
 
     public GameObject GetSecondToolGm(string Gmname)
     {
-        GameObject gm = null;
+        GameObject tool = null;
         for (int i = 0; i < SecondToolGetSeeds.Length; i++)
         {
             if (SecondToolGetSeeds[i].name == Gmname)
             {
-                gm = SecondToolGetSeeds[i];
+                tool = SecondToolGetSeeds[i];
             }
         }
-        return gm;
+        return tool;
     }
-    private bool NoRepetitionString(string land)
+    private bool IsUnknownLandState(string land)
     {
-        bool flag = false;
+        bool unknown = false;
         // Returns true only for a non-empty string that is none of "Waste", "Already", "Pesticide"
         // or "harvest"; the check is case-sensitive.
         if (land != string.Empty && land != "Waste" && land != "Already" && land != "Pesticide" && land != "harvest")
         {
-            flag = true;
+            unknown = true;
         }
-        return flag;        
+        return unknown;        
     }
 }

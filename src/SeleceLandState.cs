@@ -35,7 +35,7 @@ public class SeleceLandState : MonoBehaviour {
         data = Camera.main.GetComponent<SceneData>();
         GetLandStateByPrefab();
     }
-    string GetDifferentSystemFilthPath()
+    string GetDifferentSystemFilePath()
     {
         string filePath = string.Empty;
         switch (Application.platform)
@@ -64,28 +64,28 @@ public class SeleceLandState : MonoBehaviour {
     /// </summary>
     string ReadLandState()
     {
-        string str="Waste";
-        string Path = GetDifferentSystemFilthPath() + "/LandState.txt";
+        string state="Waste";
+        string path = GetDifferentSystemFilePath() + "/LandState.txt";
 		try
 		{
-			string[] fileArr = File.ReadAllLines(Path);
+			string[] fileArr = File.ReadAllLines(path);
 			if (LineNumber!=0)
 			{
-				str = fileArr[LineNumber-1];
+				state = fileArr[LineNumber-1];
 			}
 		}
 		catch (FileNotFoundException)
 		{
 			// A missing file is created with four Waste lines, one per plot, then read again.
-			string landstate = "Waste" + Environment.NewLine + "Waste" + Environment.NewLine + "Waste" + Environment.NewLine + "Waste";
-			File.AppendAllText(Path, landstate);
-			string[] fileArr = File.ReadAllLines(Path);
+			string defaultStates = "Waste" + Environment.NewLine + "Waste" + Environment.NewLine + "Waste" + Environment.NewLine + "Waste";
+			File.AppendAllText(path, defaultStates);
+			string[] fileArr = File.ReadAllLines(path);
 			if (LineNumber != 0)
 			{
-				str = fileArr[LineNumber - 1];
+				state = fileArr[LineNumber - 1];
 			}
 		}
-        return str;
+        return state;
     }
 
     /// <summary>
@@ -135,25 +135,25 @@ public class SeleceLandState : MonoBehaviour {
     /// </summary>
     void GetLandStateByPrefab()
     {
-        string Landstate = string.Empty;
+        string state = string.Empty;
         if (LineNumber == 1)
         {
-            Landstate = Camera.main.GetComponent<SceneData>().Scene1LandState;
+            state = Camera.main.GetComponent<SceneData>().Scene1LandState;
         }
         else if (LineNumber == 2)
         {
-            Landstate = Camera.main.GetComponent<SceneData>().Scene2LandState;
+            state = Camera.main.GetComponent<SceneData>().Scene2LandState;
         }
         else if (LineNumber == 3)
         {
-            Landstate = Camera.main.GetComponent<SceneData>().Scene3LandState;
+            state = Camera.main.GetComponent<SceneData>().Scene3LandState;
         }
         else if (LineNumber == 4)
         {
-            Landstate = Camera.main.GetComponent<SceneData>().Scene4LandState;
+            state = Camera.main.GetComponent<SceneData>().Scene4LandState;
         }
         // Matching is case-sensitive: harvest is lower case, the other names capitalised.
-        switch (Landstate)
+        switch (state)
         {
             case "Waste":
                 landstate = LandState.Waste;

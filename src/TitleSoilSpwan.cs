@@ -11,7 +11,7 @@ public class TitleSoilSpwan : MonoBehaviour
     public ParticleSystem LandPs;
     public float MaxSpeed;
     private float SpwanDis = 1f;
-    private GameObject go;
+    private GameObject lastSoil;
     public GameObject Soil2;
     private Transform SoilParent;
 
@@ -27,9 +27,9 @@ public class TitleSoilSpwan : MonoBehaviour
             other.gameObject.SetActive(false);
             AnRender.enabled = true;
             LandPs.Play();
-            go = Instantiate(Soil2, transform.position, Quaternion.identity) as GameObject;
-            go.name = Soil2.name;
-            go.transform.parent = SoilParent;
+            lastSoil = Instantiate(Soil2, transform.position, Quaternion.identity);
+            lastSoil.name = Soil2.name;
+            lastSoil.transform.parent = SoilParent;
             // Caps the car at 4 while ploughing; the stop trigger restores this component's
             // MaxSpeed.
             transform.root.GetComponent<TitleCar>().MaxSpeed = 4;
@@ -38,8 +38,8 @@ public class TitleSoilSpwan : MonoBehaviour
         }
         if (other.tag == "StopSpwanSoil")
         {
-            // This local hides the field, so the coroutine keeps measuring from the field.
-            GameObject go = Instantiate(Soil2, transform.position, Quaternion.identity) as GameObject;
+            // Kept in a local, so lastSoil still holds the copy the coroutine laid last.
+            GameObject go = Instantiate(Soil2, transform.position, Quaternion.identity);
             go.name = Soil2.name;
             go.transform.parent = SoilParent;
             if (LandPs.isPlaying)
@@ -56,16 +56,16 @@ public class TitleSoilSpwan : MonoBehaviour
     {
         while (true)
         {
-            // Compares x only; go is set by the SpwanSoil trigger before this starts.
-            if (transform.position.x - go.transform.position.x >=SpwanDis)
+            // Compares x only; lastSoil is set by the SpwanSoil trigger before this starts.
+            if (transform.position.x - lastSoil.transform.position.x >=SpwanDis)
             {
                 if (LandPs.isStopped)
                 {
                     LandPs.Play();
                 }
-                go = Instantiate(Soil2, transform.position, Quaternion.identity) as GameObject;
-                go.name = Soil2.name;
-                go.transform.parent = SoilParent;
+                lastSoil = Instantiate(Soil2, transform.position, Quaternion.identity);
+                lastSoil.name = Soil2.name;
+                lastSoil.transform.parent = SoilParent;
             }
             yield return new WaitForFixedUpdate();
         }
