@@ -42,7 +42,7 @@ public class CarController : CarControllerParent
         // The most recently awoken car replaces this static reference.
         _instance = this;
     }
-    int i;
+    int LandingHitCount;
     bool AddSpeedAudioPlayed;
     void Start()
     {
@@ -90,8 +90,8 @@ public class CarController : CarControllerParent
                 // is not on layer 9; the shared counter silences the first two of these hits.
                 if (BeWheelIsOnGround == false && BhWheelIsOnGround == false && other.gameObject.layer != 9)
                 {
-                    i++;
-                    if (i >= 3)
+                    LandingHitCount++;
+                    if (LandingHitCount >= 3)
                     {
                         App.MgrAudio.Play("cartoon_squash_hit", 0.35f);
                     }
@@ -102,8 +102,8 @@ public class CarController : CarControllerParent
             {
                 if (other.gameObject.layer != 9 && BeWheelIsOnGround == false && BhWheelIsOnGround == false)
                 {
-                    i++;
-                    if (i >= 3)
+                    LandingHitCount++;
+                    if (LandingHitCount >= 3)
                     {
                         App.MgrAudio.Play("cartoon_squash_hit", 0.35f);
                     }
@@ -415,8 +415,7 @@ public class CarController : CarControllerParent
     /// </summary>
     float CarPosToScreenPos()
     {
-        float x = Camera.main.WorldToScreenPoint(this.transform.position).x;
-        return x;
+        return Camera.main.WorldToScreenPoint(this.transform.position).x;
     }
     #endregion
     private void OnTriggerEnter2D(Collider2D other)

@@ -56,10 +56,10 @@ public class GOClick : MonoBehaviour {
 
     void CantPinjie()
     {
-        GameObject[] GmDisplayTrue = GameObject.FindGameObjectsWithTag("LinkSign");
-        for (int i = 0; i < GmDisplayTrue.Length; i++)
+        GameObject[] linkSigns = GameObject.FindGameObjectsWithTag("LinkSign");
+        for (int i = 0; i < linkSigns.Length; i++)
         {
-            GmDisplayTrue[i].SetActive(false);
+            linkSigns[i].SetActive(false);
         }
     }
 }

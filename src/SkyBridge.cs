@@ -31,8 +31,7 @@ public class SkyBridge : MonoBehaviour {
 	/// </summary>
 	IEnumerator YSpeedLimit() {
 		float speedLimit = 8;
-		BlueCarGrowSeed Tmp = FindObjectOfType<BlueCarGrowSeed> ();
-		if (Tmp != null) {
+		if (FindObjectOfType<BlueCarGrowSeed> () != null) {
 			// The limit is 7 instead of 8 when a BlueCarGrowSeed is in the scene.
 			speedLimit = 7;
 		}

@@ -7,7 +7,7 @@ public class ToolsShow : MonoBehaviour
 {
     public GameObject[] Tools;
     public GameObject[] FireShows;
-    GameObject go;
+    GameObject currentTool;
 
     /// <summary>
     /// 按钮点击接口
@@ -22,7 +22,7 @@ public class ToolsShow : MonoBehaviour
             if (Tools[i].name == name)
             {
                 Tools[i].SetActive(true);
-                go = Tools[i];
+                currentTool = Tools[i];
                 // The chosen name is stored in shared data so a later scene can show the same
                 // tool.
                 App.MgrData.ToolName = name;
@@ -37,31 +37,31 @@ public class ToolsShow : MonoBehaviour
     /// <summary>
     /// 控制骨骼动画
     /// </summary>
-    int i;
+    int gravityCallCount;
     /// <summary>
     /// The first two calls only count up and do nothing; from the third call on, every child
-    /// Rigidbody2D of the current tool gets gravity 0 when yes is true, or 1 otherwise.
+    /// Rigidbody2D of the current tool gets gravity 0 when zeroGravity is true, or 1 otherwise.
     /// </summary>
-    public void ToolGravityScalIsBezer0(bool yes = true)
+    public void ToolGravityScalIsBezer0(bool zeroGravity = true)
     {
-        i++;
-        if (go == null || i < 3)
+        gravityCallCount++;
+        if (currentTool == null || gravityCallCount < 3)
         {
             return;
         }
 
-        if (yes == true)
+        if (zeroGravity == true)
         {
-            Rigidbody2D[] roots = go.GetComponentsInChildren<Rigidbody2D>();
-            foreach (var item in roots)
+            Rigidbody2D[] bodies = currentTool.GetComponentsInChildren<Rigidbody2D>();
+            foreach (var item in bodies)
             {
                 item.gravityScale = 0;
             }
         }
         else
         {
-            Rigidbody2D[] roots = go.GetComponentsInChildren<Rigidbody2D>();
-            foreach (var item in roots)
+            Rigidbody2D[] bodies = currentTool.GetComponentsInChildren<Rigidbody2D>();
+            foreach (var item in bodies)
             {
                 item.gravityScale = 1;
             }
@@ -109,10 +109,10 @@ public class ToolsShow : MonoBehaviour
     public void SpriteCansee(bool can = true)
     {
         // Does nothing until ToolShow has picked a tool.
-        if (go == null) return;
+        if (currentTool == null) return;
         if (can == true)
         {
-            SpriteRenderer[] Renders = go.GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] Renders = currentTool.GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer Render in Renders)
             {
                 Render.color = new Color(1, 1, 1, 1);
@@ -120,7 +120,7 @@ public class ToolsShow : MonoBehaviour
         }
         else
         {
-            SpriteRenderer[] Renders = go.GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] Renders = currentTool.GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer Render in Renders)
             {
                 Render.color = new Color(1, 1, 1, 0);
