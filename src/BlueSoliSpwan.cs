@@ -12,7 +12,7 @@ public class BlueSoliSpwan : SoilSpwan {
     GameObject NormalGm;//预加载对象
     GameObject EndGm;//预加载对象
 
-    float Xid;//计算初始点
+    float LastPieceX;//计算初始点
 
     public float Ydis;//间隔Y轴距离
 
@@ -24,7 +24,7 @@ public class BlueSoliSpwan : SoilSpwan {
     new void Start() {
         base.Start();
         //计算出初始点
-        Xid = transform.position.x - 1;
+        LastPieceX = transform.position.x - 1;
 
         _Am = GetComponent<Animator>();
 
@@ -92,11 +92,11 @@ public class BlueSoliSpwan : SoilSpwan {
     /// </summary>
     /// <returns></returns>
     public override IEnumerator SpwanSoil() {
-        // Runs each physics step while the tractor is in the field. Xid marks the x of the last
-        // piece, and i limits the end pieces to one for each reverse.
+        // Runs each physics step while the tractor is in the field. LastPieceX marks the x of the
+        // last piece, and endCount limits the end pieces to one for each reverse.
         bool AddSpeed = true;
-        GameObject gg = null;
-        int i = 0;
+        GameObject lastPiece = null;
+        int endCount = 0;
         while (true) {
             SpeedTranslate(ref AddSpeed);
 
@@ -105,20 +105,20 @@ public class BlueSoliSpwan : SoilSpwan {
                     if (CarController._instance.CarBody.velocity.x > 0.05f) {
                         // A new growth piece is placed every SpwanDis of forward travel past the
                         // last one.
-                        if (transform.position.x - Xid >= SpwanDis) {
-                            gg = Instantiate(NormalGm, transform.position, Quaternion.identity);
-                            gg.name = Normal;
-                            gg.transform.parent = SoilParent;
-                            Xid = gg.transform.position.x;
+                        if (transform.position.x - LastPieceX >= SpwanDis) {
+                            lastPiece = Instantiate(NormalGm, transform.position, Quaternion.identity);
+                            lastPiece.name = Normal;
+                            lastPiece.transform.parent = SoilParent;
+                            LastPieceX = lastPiece.transform.position.x;
                         }
                     } else {
                         if (CarController._instance.CarBody.velocity.x <= 0.05f) {
-                            if (transform.position.x - Xid >= 0) {
-                                gg = Instantiate(EndGm, transform.position, Quaternion.identity);
-                                gg.name = End;
-                                gg.transform.parent = SoilParent;
-                                Xid = gg.transform.position.x;
-                                i++;
+                            if (transform.position.x - LastPieceX >= 0) {
+                                lastPiece = Instantiate(EndGm, transform.position, Quaternion.identity);
+                                lastPiece.name = End;
+                                lastPiece.transform.parent = SoilParent;
+                                LastPieceX = lastPiece.transform.position.x;
+                                endCount++;
                             }
                         }
 
@@ -137,20 +137,20 @@ public class BlueSoliSpwan : SoilSpwan {
             if (CarController._instance.carstate == CarState.Normal && !IsDrag) {
                 if (transform.position.x > LeftSpwanSpoilXpos) {
                     if (CarController._instance.CarBody.velocity.x > 0.05f) {
-                        if (transform.position.x - Xid >= SpwanDis) {
-                            gg = Instantiate(NormalGm, transform.position, Quaternion.identity);
-                            gg.name = Normal;
-                            gg.transform.parent = SoilParent;
-                            Xid = gg.transform.position.x;
+                        if (transform.position.x - LastPieceX >= SpwanDis) {
+                            lastPiece = Instantiate(NormalGm, transform.position, Quaternion.identity);
+                            lastPiece.name = Normal;
+                            lastPiece.transform.parent = SoilParent;
+                            LastPieceX = lastPiece.transform.position.x;
                         }
                     } else {
                         if (CarController._instance.CarBody.velocity.x <= 0.05f) {
-                            if (transform.position.x - Xid >= 0) {
-                                gg = Instantiate(EndGm, transform.position, transform.rotation);
-                                gg.name = End;
-                                gg.transform.parent = SoilParent;
-                                Xid = gg.transform.position.x;
-                                i++;
+                            if (transform.position.x - LastPieceX >= 0) {
+                                lastPiece = Instantiate(EndGm, transform.position, transform.rotation);
+                                lastPiece.name = End;
+                                lastPiece.transform.parent = SoilParent;
+                                LastPieceX = lastPiece.transform.position.x;
+                                endCount++;
                             }
                         }
 
@@ -171,8 +171,8 @@ public class BlueSoliSpwan : SoilSpwan {
 
                 if (transform.position.x > LeftSpwanSpoilXpos) {
                     if (IsDrag) {
-                        if (gg != null) {
-                            gg.transform.parent = SoilParent;
+                        if (lastPiece != null) {
+                            lastPiece.transform.parent = SoilParent;
                         }
                     }
 
@@ -186,10 +186,10 @@ public class BlueSoliSpwan : SoilSpwan {
                             }
                         }
 
-                        if (transform.position.x - Xid >= 0) {
+                        if (transform.position.x - LastPieceX >= 0) {
                             IsLandLeftBorder = true;
                             IsDrag = false;
-                            i = 0;
+                            endCount = 0;
                             // The ploughed-soil overlay shows again only once the tractor is level
                             // with the last piece, within 0.02 units.
                             if ((transform.position.x - go.transform.position.x) >= -0.02f) {
@@ -198,11 +198,11 @@ public class BlueSoliSpwan : SoilSpwan {
                         }
 
                     } else if (CarController._instance.CarBody.velocity.x < -0.5f) {
-                        if (i < 1) {
+                        if (endCount < 1) {
                             go = Instantiate(EndGm, transform.position - new Vector3(0, Ydis, 0), transform.rotation);
                             go.name = End;
                             go.transform.parent = SoilParent;
-                            i++;
+                            endCount++;
 
                         }
                         transform.GetComponent<SpriteRenderer>().enabled = false;
@@ -257,8 +257,7 @@ public class BlueSoliSpwan : SoilSpwan {
     }
 
     public GameObject LoadSource(string name) {
-        GameObject gm = Resources.Load("Soil/" + name) as GameObject;
-        return gm;
+        return Resources.Load("Soil/" + name) as GameObject;
     }
 
     /// <summary>

@@ -654,9 +654,9 @@ public class ExPlane : ExPlaneParent
 	
 	void OldDownMove()
 	{
-		float local_Z = Mathf.Abs(transform.position.y - EndTs.position.y);
+		float disY = Mathf.Abs(transform.position.y - EndTs.position.y);
 		
-		Rg.AddForce(Vector3.down * this.MoveDownForce * local_Z/MaxDownDis,ForceMode2D.Force);
+		Rg.AddForce(Vector3.down * this.MoveDownForce * disY/MaxDownDis,ForceMode2D.Force);
 		
 		if (IsDanger) {
 			
@@ -699,9 +699,9 @@ public class ExPlane : ExPlaneParent
 						wc.sharedMaterial.friction = 0;
 					}
 					
-					Vector3 vector = EndTs.position - transform.position;
+					Vector3 toEnd = EndTs.position - transform.position;
 					
-					Rg.AddForce(new Vector2(vector.normalized.x,0)*5,ForceMode2D.Force);
+					Rg.AddForce(new Vector2(toEnd.normalized.x,0)*5,ForceMode2D.Force);
 					
 				}else
 				{
@@ -884,7 +884,7 @@ public class ExPlane : ExPlaneParent
 
 		}
 
-			GameObject go = (GameObject)GameObject.Instantiate(CamereaTest._instance.PastVictoryGm);
+			GameObject go = GameObject.Instantiate(CamereaTest._instance.PastVictoryGm);
 
 
 			go.transform.parent = Camera.main.transform;
@@ -904,10 +904,10 @@ public class ExPlane : ExPlaneParent
 	/// </summary>
 	float LoadSumlate(Transform Target)
 	{
-		float tempSpeed = Mathf.Abs(transform.position.x - Target.position.x);
+		float tempDis = Mathf.Abs(transform.position.x - Target.position.x);
 		
 		MaxDownDis = Mathf.Abs(transform.position.y - Target.position.y);
-		float tempTime = tempSpeed/Rg.velocity.x;
+		float tempTime = tempDis/Rg.velocity.x;
 		
 		float tempForceValue = ((MaxDownDis + Rg.velocity.y * tempTime) * 2f)/(tempTime * tempTime);
 		

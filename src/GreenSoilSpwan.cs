@@ -24,7 +24,7 @@ public class GreenSoilSpwan : OrangeSoliSpwan
     /// </summary>
     public void AnimationStarSpwan()
     {
-        go = (GameObject)Instantiate(SoilNamesGm[0], transform.position-new Vector3(0,YDIs,0),Quaternion.identity);
+        go = Instantiate(SoilNamesGm[0], transform.position-new Vector3(0,YDIs,0),Quaternion.identity);
         go.transform.parent = SoilParent;
         GrowSeedSpeedAndForce();
         // Started by name so the StopCoroutine("SpwanSoil") call on the stop trigger can end it.
@@ -55,11 +55,11 @@ public class GreenSoilSpwan : OrangeSoliSpwan
             // null.
             NowSoilLand.GetComponent<SoilLand>().farming=true;
             _IsOut=true;
-            // SoilNamesGm holds SoilNames.Length prefabs and Length is that count minus one, so
-            // Length-1 is the next to last prefab and Length the last.
-            var go=(GameObject)Instantiate(SoilNamesGm[Length-1],transform.position,Quaternion.identity);
-            go.name=SoilNames[Length-1];
-            go.transform.parent = SoilParent;
+            // SoilNamesGm holds SoilNames.Length prefabs and LastIndex is that count minus one, so
+            // LastIndex-1 is the next to last prefab and LastIndex the last.
+            var endTile=Instantiate(SoilNamesGm[LastIndex-1],transform.position,Quaternion.identity);
+            endTile.name=SoilNames[LastIndex-1];
+            endTile.transform.parent = SoilParent;
             if (LandPs.isPlaying)
             {
                 LandPs.Stop();
@@ -89,8 +89,8 @@ public class GreenSoilSpwan : OrangeSoliSpwan
     public override IEnumerator SpwanSoil()
     {
         bool AddSpeed=true;
-        GameObject gg=null;
-        int j = 0;
+        GameObject lastTile=null;
+        int endCount = 0;
         while (true)
         {
             // Outside the field this restores the car's own limits and plays the speed-up sound
@@ -111,11 +111,11 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                         if (transform.position.x-_xdis>=SpwanDis)
                         {
 
-                            gg = (GameObject)Instantiate(SoilNamesGm[Length],new Vector3(transform.position.x,transform.position.y,transform.position.z),
+                            lastTile = Instantiate(SoilNamesGm[LastIndex],new Vector3(transform.position.x,transform.position.y,transform.position.z),
                                                               Quaternion.identity);
-                            gg.name=SoilNames[Length];
-                            gg.transform.parent = SoilParent;
-                            _xdis = gg.transform.position.x;
+                            lastTile.name=SoilNames[LastIndex];
+                            lastTile.transform.parent = SoilParent;
+                            _xdis = lastTile.transform.position.x;
                         }
                     }
                     else //從右到左灑
@@ -128,12 +128,12 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                             if (transform.position.x-_xdis>=0)
                             {
 
-                                gg = (GameObject)Instantiate(SoilNamesGm[Length-1],new Vector3(transform.position.x,transform.position.y,transform.position.z),
+                                lastTile = Instantiate(SoilNamesGm[LastIndex-1],new Vector3(transform.position.x,transform.position.y,transform.position.z),
                                                              transform.rotation);
-                                gg.name=SoilNames[Length-1];
-                                gg.transform.parent = SoilParent;
-                                _xdis = gg.transform.position.x;
-                                j++;
+                                lastTile.name=SoilNames[LastIndex-1];
+                                lastTile.transform.parent = SoilParent;
+                                _xdis = lastTile.transform.position.x;
+                                endCount++;
                             }
                         }
                         AnRender.enabled=false;
@@ -159,11 +159,11 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                     {
                         if (transform.position.x-_xdis>=SpwanDis)
                         {
-                            gg = (GameObject)Instantiate(SoilNamesGm[Length],new Vector3(transform.position.x,transform.position.y,transform.position.z),
+                            lastTile = Instantiate(SoilNamesGm[LastIndex],new Vector3(transform.position.x,transform.position.y,transform.position.z),
                                                               Quaternion.identity);
-                            gg.name=SoilNames[Length];
-                            gg.transform.parent = SoilParent;
-                            _xdis = gg.transform.position.x;
+                            lastTile.name=SoilNames[LastIndex];
+                            lastTile.transform.parent = SoilParent;
+                            _xdis = lastTile.transform.position.x;
                         }
                     }
                     else
@@ -174,12 +174,12 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                             if (transform.position.x-_xdis>=0)
                             {
 
-                                gg = (GameObject)Instantiate(SoilNamesGm[Length-1],new Vector3(transform.position.x,transform.position.y,transform.position.z),
+                                lastTile = Instantiate(SoilNamesGm[LastIndex-1],new Vector3(transform.position.x,transform.position.y,transform.position.z),
                                                              transform.rotation);
-                                gg.name=SoilNames[Length-1];
-                                gg.transform.parent = SoilParent;
-                                _xdis = gg.transform.position.x;
-                                j++;
+                                lastTile.name=SoilNames[LastIndex-1];
+                                lastTile.transform.parent = SoilParent;
+                                _xdis = lastTile.transform.position.x;
+                                endCount++;
                             }
                         }
                         if (LandPs.isPlaying)
@@ -198,9 +198,9 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                 if (transform.position.x > LeftSpwanSpoilXpos)
                 {
                     // Re-parents the last tile laid while reversing, so it stays under SoilParent.
-                    if (IsDrag && gg!=null)//利用境界條件解決重複設置 parent
+                    if (IsDrag && lastTile!=null)//利用境界條件解決重複設置 parent
                     {
-                        gg.transform.parent=SoilParent;
+                        lastTile.transform.parent=SoilParent;
                     }
 
 
@@ -216,7 +216,7 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                         {
                             IsLandLeftBorder=true;
                             IsDrag=false;
-                            j=0;
+                            endCount=0;
                             // go is the last forward tile; the sprite returns only once the car
                             // reaches it again, within 0.01.
                             if (transform.position.x-go.transform.position.x >= -0.01f)
@@ -229,14 +229,14 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                     {
                         if (CarController._instance.CarBody.velocity.x<-0.1f)
                         {
-                            // j limits the reverse tile to one per reversal; j is reset when the
-                            // car moves forward past _xdis.
-                            if (j<1)
+                            // endCount limits the reverse tile to one per reversal; endCount is reset
+                            // when the car moves forward past _xdis.
+                            if (endCount<1)
                             {
-                                go = (GameObject)Instantiate(SoilNamesGm[Length-1],transform.position,transform.rotation);
-                                go.name=SoilNames[Length-1];
+                                go = Instantiate(SoilNamesGm[LastIndex-1],transform.position,transform.rotation);
+                                go.name=SoilNames[LastIndex-1];
                                 go.transform.parent = SoilParent;
-                                j++;
+                                endCount++;
                             }
 
                             AnRender.enabled=false;
@@ -256,8 +256,8 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                         }
                         // Offset 0.1 back and YDIs down to line up with the tile from
                         // AnimationStarSpwan.
-                        go = (GameObject)Instantiate(SoilNamesGm[Length],transform.position-new Vector3(0.1f,YDIs,0),Quaternion.identity);
-                        go.name=SoilNames[Length];
+                        go = Instantiate(SoilNamesGm[LastIndex],transform.position-new Vector3(0.1f,YDIs,0),Quaternion.identity);
+                        go.name=SoilNames[LastIndex];
                         go.transform.parent = SoilParent;
                     }
                     yield return new WaitForFixedUpdate();
@@ -274,7 +274,7 @@ public class GreenSoilSpwan : OrangeSoliSpwan
                 {
                     if (CarController._instance.CarBody.velocity.x<0)
                     {
-                        Instantiate(SoilNamesGm[Length-1],transform.position,Quaternion.identity);
+                        Instantiate(SoilNamesGm[LastIndex-1],transform.position,Quaternion.identity);
                         IsLandLeftBorder=false;
                     }
                 }

@@ -9,11 +9,11 @@ public class OrangeSoliSpwan : SoilSpwan
 {
     public string[] SoilNames;
     /// <summary>
-    /// Last valid index into SoilNames; with 5 names Length is 4.
+    /// Last valid index into SoilNames; with 5 names LastIndex is 4.
     /// </summary>
-    protected int Length;//sounames count
+    protected int LastIndex;
     /// <summary>
-    /// Index that the forward prefab cycle restarts at after reaching Length.
+    /// Index that the forward prefab cycle restarts at after reaching LastIndex.
     /// </summary>
     [SerializeField]int First;
 
@@ -29,7 +29,7 @@ public class OrangeSoliSpwan : SoilSpwan
         MaxSpeed = CarController._instance.MaxSpeed;
         MaxForce = CarController._instance.MaxForce;
         LandPs = GetComponentInChildren<ParticleSystem>();
-        Length = SoilNames.Length - 1;
+        LastIndex = SoilNames.Length - 1;
         xdis = transform.position.x - 1f;//一開始就有一個土
 
 
@@ -58,7 +58,7 @@ public class OrangeSoliSpwan : SoilSpwan
             LandPs.Play();//打開
 
             // This first tile becomes go, which the loop measures forward gaps from.
-            go = (GameObject)Instantiate(SoilNamesGm[0], transform.position, Quaternion.identity);
+            go = Instantiate(SoilNamesGm[0], transform.position, Quaternion.identity);
             go.name=SoilNames[0];
             go.transform.parent = SoilParent;
             GrowSeedSpeedAndForce();
@@ -72,9 +72,9 @@ public class OrangeSoliSpwan : SoilSpwan
             _IsOut=true;//踩到框框
 			LidiAd.Stop();
 			
-            var gg = (GameObject)Instantiate(SoilNamesGm[Length],transform.position, Quaternion.identity);
-            gg.name=SoilNames[Length];
-            gg.transform.parent = SoilParent;
+            var endTile = Instantiate(SoilNamesGm[LastIndex],transform.position, Quaternion.identity);
+            endTile.name=SoilNames[LastIndex];
+            endTile.transform.parent = SoilParent;
             if (LandPs.isPlaying)
             {
                 LandPs.Stop();
@@ -99,14 +99,14 @@ public class OrangeSoliSpwan : SoilSpwan
 
     /// <summary>
     /// Same state passes as the subclass, but both directions use the last prefab and forward tiles
-    /// cycle through prefabs i to Length.
+    /// cycle through prefabs tileIndex to LastIndex.
     /// </summary>
     public virtual IEnumerator SpwanSoil()
     {
         var AddSpeed = true;
-        GameObject gg = null;
-        int i = 1;
-        int j = 0;
+        GameObject lastTile = null;
+        int tileIndex = 1;
+        int endCount = 0;
         while (true)
         {
 
@@ -121,12 +121,12 @@ public class OrangeSoliSpwan : SoilSpwan
                         if (transform.position.x - xdis >= SpwanDis)
                         {
 
-                            gg = 
-                            (GameObject)Instantiate(SoilNamesGm[Length], new Vector3(transform.position.x, transform.position.y, 
+                            lastTile = 
+                            Instantiate(SoilNamesGm[LastIndex], new Vector3(transform.position.x, transform.position.y, 
                                 transform.position.z), Quaternion.identity);
-                            gg.name=SoilNames[Length];
-                            gg.transform.parent = SoilParent;
-                            xdis = gg.transform.position.x;
+                            lastTile.name=SoilNames[LastIndex];
+                            lastTile.transform.parent = SoilParent;
+                            xdis = lastTile.transform.position.x;
                         }
                     }
                     else
@@ -136,13 +136,13 @@ public class OrangeSoliSpwan : SoilSpwan
                             if (transform.position.x - xdis >= 0)
                             {
 
-                                gg =
-                                  (GameObject)Instantiate(SoilNamesGm[Length], new Vector3(transform.position.x, transform.position.y, 
+                                lastTile =
+                                  Instantiate(SoilNamesGm[LastIndex], new Vector3(transform.position.x, transform.position.y, 
                                       transform.position.z), Quaternion.identity);//調整velocity的誤差作出判斷
-                                gg.name=SoilNames[Length];
-                                gg.transform.parent = SoilParent;
-                                xdis = gg.transform.position.x;
-                                j++;
+                                lastTile.name=SoilNames[LastIndex];
+                                lastTile.transform.parent = SoilParent;
+                                xdis = lastTile.transform.position.x;
+                                endCount++;
                             }
                         }
                         transform.GetComponent<SpriteRenderer>().enabled = false;
@@ -164,12 +164,12 @@ public class OrangeSoliSpwan : SoilSpwan
                     {
                         if (transform.position.x - xdis >= SpwanDis)
                         {
-                            gg = 
-                            (GameObject)Instantiate(SoilNamesGm[Length], new Vector3(transform.position.x, transform.position.y, 
+                            lastTile = 
+                            Instantiate(SoilNamesGm[LastIndex], new Vector3(transform.position.x, transform.position.y, 
                                 transform.position.z), Quaternion.identity);
-                            gg.name=SoilNames[Length];
-                            gg.transform.parent = SoilParent;
-                            xdis = gg.transform.position.x;
+                            lastTile.name=SoilNames[LastIndex];
+                            lastTile.transform.parent = SoilParent;
+                            xdis = lastTile.transform.position.x;
                         }
                     }
                     else
@@ -179,13 +179,13 @@ public class OrangeSoliSpwan : SoilSpwan
                             if (transform.position.x - xdis >= 0)
                             {
 
-                                gg =
-                                  (GameObject)Instantiate(SoilNamesGm[Length], new Vector3(transform.position.x, transform.position.y,
+                                lastTile =
+                                  Instantiate(SoilNamesGm[LastIndex], new Vector3(transform.position.x, transform.position.y,
                                       transform.position.z), Quaternion.identity);//調整velocity的誤差作出判斷
-                                gg.name=SoilNames[Length];
-                                gg.transform.parent = SoilParent;
-                                xdis = gg.transform.position.x;
-                                j++;
+                                lastTile.name=SoilNames[LastIndex];
+                                lastTile.transform.parent = SoilParent;
+                                xdis = lastTile.transform.position.x;
+                                endCount++;
                             }
                         }
                         if (LandPs.isPlaying)
@@ -206,9 +206,9 @@ public class OrangeSoliSpwan : SoilSpwan
             {
                 if (transform.position.x > LeftSpwanSpoilXpos)
                 {
-                    if (IsDrag && gg != null)//利用境界條件解決重複設置 parent
+                    if (IsDrag && lastTile != null)//利用境界條件解決重複設置 parent
                     {
-                        gg.transform.parent = SoilParent;
+                        lastTile.transform.parent = SoilParent;
                     }
                     // The 0.5 margin is wider than in the subclass, so the car must clearly move
                     // before it counts as forward or reverse.
@@ -223,7 +223,7 @@ public class OrangeSoliSpwan : SoilSpwan
                         {
                             IsLandLeftBorder = true;
                             IsDrag = false;
-                            j = 0;
+                            endCount = 0;
                             // Shows the sprite again from up to 0.5 behind the last forward tile.
                             if (transform.position.x - go.transform.position.x >= -0.5f)
                             {
@@ -237,13 +237,13 @@ public class OrangeSoliSpwan : SoilSpwan
                     {
                         if (CarController._instance.CarBody.velocity.x < -0.5f)
                         {
-                            if (j < 1)
+                            if (endCount < 1)
                             {
 
-                                go = (GameObject)Instantiate(SoilNamesGm[Length], transform.position, Quaternion.identity);
-                                go.name=SoilNames[Length];
+                                go = Instantiate(SoilNamesGm[LastIndex], transform.position, Quaternion.identity);
+                                go.name=SoilNames[LastIndex];
                                 go.transform.parent = SoilParent;
-                                j++;
+                                endCount++;
 
                             }
                             transform.GetComponent<SpriteRenderer>().enabled = false;
@@ -261,15 +261,15 @@ public class OrangeSoliSpwan : SoilSpwan
                             LandPs.Play();
                         }
                         go =
-                       (GameObject)Instantiate(SoilNamesGm[i], new Vector3(transform.position.x, transform.position.y,
+                       Instantiate(SoilNamesGm[tileIndex], new Vector3(transform.position.x, transform.position.y,
                            transform.position.z), Quaternion.identity);
-                        go.name=SoilNames[i];
-                        // i starts at 1 and wraps to First after Length; with Length 4 and First 2
-                        // it goes 1,2,3,4,2,3,4...
-                        i++;
-                        if (i > Length)
+                        go.name=SoilNames[tileIndex];
+                        // tileIndex starts at 1 and wraps to First after LastIndex; with LastIndex 4
+                        // and First 2 it goes 1,2,3,4,2,3,4...
+                        tileIndex++;
+                        if (tileIndex > LastIndex)
                         {
-                            i = First;
+                            tileIndex = First;
                         }
                         go.transform.parent = SoilParent;
                     }
@@ -286,8 +286,8 @@ public class OrangeSoliSpwan : SoilSpwan
             {
                 if (transform.position.x<=LeftSpwanSpoilXpos)
                 {
-                    go = (GameObject)Instantiate(SoilNamesGm[Length], transform.position, Quaternion.identity);
-                    go.name=SoilNames[Length];
+                    go = Instantiate(SoilNamesGm[LastIndex], transform.position, Quaternion.identity);
+                    go.name=SoilNames[LastIndex];
                     go.transform.parent = SoilParent;
                     IsLandLeftBorder = false;
                 }

@@ -35,18 +35,18 @@ public class SoilLand : MonoBehaviour {
     public void SpwanToolTs()//某些土地會有工具生成
     {
         // One new parent object is created per call to group these tools.
-        var Toos=new GameObject();
-        Toos.transform.position=Vector3.zero;
-        Toos.name="TooParent";
+        var toolParent=new GameObject();
+        toolParent.transform.position=Vector3.zero;
+        toolParent.name="TooParent";
         for(int i=0;i<_ToolNumbe;i++)
         {
             var ran=Random.Range(0,7);
             // SaveRandomIndex must hold at least _ToolNumbe entries, which RandomPos makes sure of
             // before calling.
-            var kk=(GameObject)Instantiate(data.GetUnderTool(_ToolsNames[ran]) ,ToolTs[SaveRandomIndex[i]].position,
+            var tool=Instantiate(data.GetUnderTool(_ToolsNames[ran]) ,ToolTs[SaveRandomIndex[i]].position,
     											Quaternion.identity);
 
-            kk.transform.parent=Toos.transform;
+            tool.transform.parent=toolParent.transform;
         }
     }
     /// <summary>

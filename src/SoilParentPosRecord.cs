@@ -403,15 +403,13 @@ public class SoilParentPosRecord : MonoBehaviour {
             string[] temp = PosInfo[i].Split(new char[] { ',' });
             float x = float.Parse(temp[0]);
             float y = float.Parse(temp[1]);
-            Vector3 s = new Vector3(x, y, 0);
-            _SoilPosInfoList.Add(s);
+            _SoilPosInfoList.Add(new Vector3(x, y, 0));
         }
     }
 
     GameObject LoadSource(string name)
     {
-        GameObject temp = Resources.Load("Soil/" + name) as GameObject;
-        return temp;
+        return Resources.Load("Soil/" + name) as GameObject;
     }
 
 

@@ -159,7 +159,7 @@ public class SoilSpwan : MonoBehaviour {
         bool AddSpeed = true; ;
 
         GameObject temgo = null;
-        int temm = 0;
+        int laidSinceForward = 0;
         while (true)
         {
             SpeedTranslate(ref AddSpeed);
@@ -189,7 +189,7 @@ public class SoilSpwan : MonoBehaviour {
                             temgo.name = Soil2.name;
                             temgo.transform.parent = SoilParent;
                             Xdis = temgo.transform.position.x;
-                            temm++;
+                            laidSinceForward++;
                         }
                     }
                     transform.GetComponent<SpriteRenderer>().enabled = false;
@@ -224,7 +224,7 @@ public class SoilSpwan : MonoBehaviour {
 
                         IsLandLeftBorder = true;
                         IsDrag = false;
-                        temm = 0;
+                        laidSinceForward = 0;
                         // Shows the tool sprite again only when the tool is at or less than 0.02
                         // right of the last block, so it does not show over bare ground after a
                         // drag.
@@ -239,15 +239,15 @@ public class SoilSpwan : MonoBehaviour {
                 {
                     if (CarController._instance.CarBody.velocity.x < -0.5f)
                     {
-                        // When reversing, temm lets just one block be laid per reversal. It is
-                        // reset when the car moves forward again.
-                        if (temm < 1)
+                        // When reversing, laidSinceForward lets just one block be laid per reversal.
+                        // It is reset when the car moves forward again.
+                        if (laidSinceForward < 1)
                         {
                           
                             go = Instantiate(Soil2, transform.position, Quaternion.identity);
                             go.name = Soil2.name;
                             go.transform.parent = SoilParent;
-                            temm++;
+                            laidSinceForward++;
                         }
                     
                         AnRender.enabled = false;
