@@ -75,8 +75,7 @@ public class BlueCarGrowSeed : MonoBehaviour
     }
     GameObject LoadSeedPrefab(string SeedName)
     {
-        GameObject go = Resources.Load("Seed/" + SeedName) as GameObject;
-        return go;
+        return Resources.Load("Seed/" + SeedName) as GameObject;
     }
     void OnTriggerEnter2D(Collider2D other)
     {
@@ -121,9 +120,9 @@ public class BlueCarGrowSeed : MonoBehaviour
         _SeedParent = GameObject.Find("ToolGm/LandSeedShow/Land" + LandNumber.ToString() + "SeedShow").transform;
         LandNumber++;
         SeedPrefaGm = Camera.main.GetComponent<SceneData>().GetGrowSeed();
-        int ICount = -1;
-        int JCount = -1;
-        float OrlXdis = 1;
+        int LastOutlet = -1;
+        int LastSowPoint = -1;
+        float SowSpacing = 1;
         bool StartGrow = false;
 
         GameObject go = null;
@@ -132,10 +131,10 @@ public class BlueCarGrowSeed : MonoBehaviour
             SpeedTranslate();
             // The first sowing waits until the car is 1 unit past the start; after that, seeds go
             // out every 0.3 units.
-            if (transform.position.x - _StartPos > OrlXdis)
+            if (transform.position.x - _StartPos > SowSpacing)
             {
                 StartGrow = true;
-                OrlXdis = 0.3f;
+                SowSpacing = 0.3f;
             }
             else
             {
@@ -151,16 +150,16 @@ public class BlueCarGrowSeed : MonoBehaviour
                     for (int j = 0; j < GrowPos.Length; j++)
                     {
                         float Xdis = Mathf.Abs(OutPOss[i].position.x - GrowPos[j].position.x);
-                        bool CanDrow = OutPOss[i].position.y < transform.position.y;
-                        if (Xdis <= DisTance && CanDrow)
+                        bool CanDrop = OutPOss[i].position.y < transform.position.y;
+                        if (Xdis <= DisTance && CanDrop)
                         {
                             // Skips the outlet and sowing-point pair used last, so the same pair
                             // is not sown twice in a row.
-                            if (ICount==i&&JCount==j)
+                            if (LastOutlet==i&&LastSowPoint==j)
                             {
                                  continue;
                             }
-                            go = (GameObject)Instantiate(SeedPrefaGm, OutPOss[i].position, OutPOss[i].rotation);
+                            go = Instantiate(SeedPrefaGm, OutPOss[i].position, OutPOss[i].rotation);
                             go.GetComponent<SpriteRenderer>().sortingOrder = 25;
                             go.name = SeedPrefaGm.name;
                             go.transform.parent = _SeedParent;
@@ -175,8 +174,8 @@ public class BlueCarGrowSeed : MonoBehaviour
                             {
                                 go.GetComponent<Rigidbody2D>().velocity = new Vector2(-1, 0.5f);
                             }
-                            ICount = i;
-                            JCount = j;
+                            LastOutlet = i;
+                            LastSowPoint = j;
                           
                             // Waits 0.05 s before raising the sorting order from 25 to 30, so the
                             // seed is drawn behind at first; this wait also spaces out the seeds
@@ -225,12 +224,12 @@ public class BlueCarGrowSeed : MonoBehaviour
     public void SeedsColorChange()
     {
 
-        Color CS = Camera.main.GetComponent<SceneData>().GetGrowSeed().GetComponent<SpriteRenderer>().color;
+        Color SeedColor = Camera.main.GetComponent<SceneData>().GetGrowSeed().GetComponent<SpriteRenderer>().color;
         for (int i = 0; i < CilunSeedParent.childCount; i++)
         {
-            Transform go = CilunSeedParent.GetChild(i);
-            go.GetComponent<SpriteRenderer>().color = CS;
-            go.GetComponent<TweenAlpha>().PlayForward();
+            Transform child = CilunSeedParent.GetChild(i);
+            child.GetComponent<SpriteRenderer>().color = SeedColor;
+            child.GetComponent<TweenAlpha>().PlayForward();
             // Adds a new Rigidbody2D on every call, so it must run only once for each set of
             // children.
             Rigidbody2D Ri= CilunSeedParent.GetChild(i).gameObject.AddComponent<Rigidbody2D>();

@@ -74,16 +74,16 @@ public class GreenCarGrowSeed : MonoBehaviour
 
                 // localEulerAngles.z lies in 0..360. It is mapped to -180..180 so a backward tilt
                 // reads negative, for example 354 becomes -6.
-                float angel=Tps[0].transform.localEulerAngles.z;
-                if (angel>180)
+                float angle=Tps[0].transform.localEulerAngles.z;
+                if (angle>180)
                 {
-                    angel -= 360;
+                    angle -= 360;
                 }
 
 
                 // Seeds drop only while the arm is tilted past 6 degrees. Resetting _StartXPos
                 // means the next pair needs another full unit of travel.
-                if (angel>6)
+                if (angle>6)
                 {
                     _StartXPos = transform.position.x;
                     go = MonoBehaviour.Instantiate(SeedPrefaGm, OutSeed1.transform.position, Quaternion.identity);
@@ -150,9 +150,7 @@ public class GreenCarGrowSeed : MonoBehaviour
     /// <returns></returns>
     private GameObject LoadSeedPrefab(string SeedName)
     {
-        GameObject go;
-        go =  Resources.Load("Seed/" + SeedName) as GameObject;
-        return go;
+        return Resources.Load("Seed/" + SeedName) as GameObject;
     }
     void OnTriggerEnter2D(Collider2D other)
     {

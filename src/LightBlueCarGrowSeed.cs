@@ -23,7 +23,7 @@ public class LightBlueCarGrowSeed : MonoBehaviour
 
 
     /// <summary>
-    /// This field is not read by the code shown.
+    /// This field is not read anywhere in this class.
     /// </summary>
     public float DisTance = 0.5f;
     private float MaxSpeed = 10f;
@@ -96,9 +96,7 @@ public class LightBlueCarGrowSeed : MonoBehaviour
     /// <returns></returns>
     private GameObject LoadSeedPrefab(string SeedName)
     {
-        GameObject go;
-        go = Resources.Load("Seed/"+SeedName) as GameObject;
-        return go;
+        return Resources.Load("Seed/"+SeedName) as GameObject;
     }
 
     /// <summary>
@@ -112,12 +110,12 @@ public class LightBlueCarGrowSeed : MonoBehaviour
         _SeedParent = GameObject.Find("ToolGm/LandSeedShow/Land" + LandNumber.ToString() + "SeedShow").transform;
         LandNumber++;
         SeedPrefaGm = Camera.main.GetComponent<SceneData>().GetGrowSeed();
-        // Xpo starts at 0 so the first batch can drop at once. After any drop it becomes 1.5, the
-        // spacing between later batches.
-        float Xpo = 0;
+        // DropSpacing starts at 0 so the first batch can drop at once. After any drop it becomes
+        // 1.5, the spacing between later batches.
+        float DropSpacing = 0;
         bool PlayAnimation = false;
 
-        List<GameObject> GreenSeedList = new List<GameObject>();
+        List<GameObject> LightBlueSeedList = new List<GameObject>();
         bool StartGrow = false;
         GameObject go = null;
         while (true)
@@ -128,14 +126,14 @@ public class LightBlueCarGrowSeed : MonoBehaviour
                 StartGrow = true;
             }
 
-            if (transform.position.x-_StartXPos>=Xpo)
+            if (transform.position.x-_StartXPos>=DropSpacing)
             {
                 PlayGrowAudio(ref play);
                 // The arm counts as lowered at a local y of -1.95 or below. Only then are seeds
                 // dropped at the normal spacing.
                 if (Tp.transform.localPosition.y<=-1.95f)
                 {
-                    Xpo = 1.5f;
+                    DropSpacing = 1.5f;
                     _StartXPos=transform.position.x;
                     for (int i = 0; i < OutPOss.Length; i++)
                     {
@@ -147,16 +145,16 @@ public class LightBlueCarGrowSeed : MonoBehaviour
                         go.transform.parent = _SeedParent;
                         // Seeds draw at order 27 for 0.2 s and then move to 30.
                         go.GetComponent<SpriteRenderer>().sortingOrder = 27;
-                        GreenSeedList.Add(go);
+                        LightBlueSeedList.Add(go);
                     }
 
                     yield return new WaitForSeconds(0.2f);
                    
-                    for (int i = 0; i < GreenSeedList.Count; i++)
+                    for (int i = 0; i < LightBlueSeedList.Count; i++)
                     {
-                        GreenSeedList[i].GetComponent<SpriteRenderer>().sortingOrder = 30;
+                        LightBlueSeedList[i].GetComponent<SpriteRenderer>().sortingOrder = 30;
                     }
-                    GreenSeedList.Clear();
+                    LightBlueSeedList.Clear();
                 }
                 else
                 {
@@ -167,7 +165,7 @@ public class LightBlueCarGrowSeed : MonoBehaviour
                     {
 
 
-                        Xpo = 1.5f;
+                        DropSpacing = 1.5f;
                         _StartXPos = transform.position.x;
                         for (int i = 0; i < OutPOss.Length; i++)
                         {
@@ -176,14 +174,14 @@ public class LightBlueCarGrowSeed : MonoBehaviour
                             go.name = SeedPrefaGm.name;
                             go.transform.parent = _SeedParent;
                             go.GetComponent<SpriteRenderer>().sortingOrder = 27;
-                            GreenSeedList.Add(go);
+                            LightBlueSeedList.Add(go);
                         }
                         yield return new WaitForSeconds(0.2f);
-                        for (int i = 0; i < GreenSeedList.Count; i++)
+                        for (int i = 0; i < LightBlueSeedList.Count; i++)
                         {
-                            GreenSeedList[i].GetComponent<SpriteRenderer>().sortingOrder = 30;
+                            LightBlueSeedList[i].GetComponent<SpriteRenderer>().sortingOrder = 30;
                         }
-                        GreenSeedList.Clear();
+                        LightBlueSeedList.Clear();
                     }
                     
                  }

@@ -43,9 +43,7 @@ public class PurpleCarGrowSeed : MonoBehaviour
     /// <returns></returns>
     private GameObject LoadSeedPrefab(string SeedName)
     {
-        GameObject go;
-        go = Resources.Load("Seed/"+SeedName) as GameObject;
-        return go;
+        return Resources.Load("Seed/"+SeedName) as GameObject;
     }
     void OnTriggerEnter2D(Collider2D other)
     {
@@ -100,7 +98,7 @@ public class PurpleCarGrowSeed : MonoBehaviour
         LandNumber++;
         SeedPrefaGm = Camera.main.GetComponent<SceneData>().GetGrowSeed();
         bool PlayAnimation = false;
-        List<GameObject> GreenSeedList = new List<GameObject>();
+        List<GameObject> PurpleSeedList = new List<GameObject>();
         bool StartGrow = false;
         GameObject go = null;
         while (true)
@@ -117,15 +115,15 @@ public class PurpleCarGrowSeed : MonoBehaviour
                 PlayGrowAudio(ref play);
 
                 // The angle is mapped from 0..360 to -180..180, for example 350 becomes -10.
-                float angel=Tps[0].transform.localEulerAngles.z;
-                if (angel>180)
+                float angle=Tps[0].transform.localEulerAngles.z;
+                if (angle>180)
                 {
-                    angel -= 360;
+                    angle -= 360;
                 }
 
 
                 // Seeds drop only while the arm is tilted back past 0 degrees.
-                if (angel < 0)
+                if (angle < 0)
                 {
                     _StartXPos = transform.position.x;
                     go = MonoBehaviour.Instantiate(SeedPrefaGm, OutSeed1.transform.position, Quaternion.identity);
@@ -133,21 +131,21 @@ public class PurpleCarGrowSeed : MonoBehaviour
                     go.GetComponent<Rigidbody2D>().velocity = CarController._instance.CarBody.velocity + new Vector2(2f, -2);
                     go.name = SeedPrefaGm.name;
                     go.GetComponent<SpriteRenderer>().sortingOrder = 27;
-                    GreenSeedList.Add(go);
+                    PurpleSeedList.Add(go);
                     go.transform.parent = _SeedParent;
                     go = MonoBehaviour.Instantiate(SeedPrefaGm, OutSeed2.transform.position, Quaternion.identity);
                     go.GetComponent<Rigidbody2D>().velocity = CarController._instance.CarBody.velocity + new Vector2(2f, -2);
                     go.name = SeedPrefaGm.name;
                     go.GetComponent<SpriteRenderer>().sortingOrder = 27;
                     go.transform.parent = _SeedParent;
-                    GreenSeedList.Add(go);
+                    PurpleSeedList.Add(go);
                     // Seeds sit at order 27 for 0.1 s before moving to 30.
                     yield return new WaitForSeconds(0.1f);
-                    for (int i = 0; i < GreenSeedList.Count; i++)
+                    for (int i = 0; i < PurpleSeedList.Count; i++)
                     {
-                        GreenSeedList[i].GetComponent<SpriteRenderer>().sortingOrder= 30;
+                        PurpleSeedList[i].GetComponent<SpriteRenderer>().sortingOrder= 30;
                     }
-                    GreenSeedList.Clear();
+                    PurpleSeedList.Clear();
                 }
             }
             // The arms swing only while the car moves forward faster than 0.2, has passed the

@@ -16,7 +16,7 @@ public class SelectSeed : MonoBehaviour {
 	/// </summary>
 	public static bool Selected = false;
 
-	GameObject _Ta;
+	GameObject _Shade;
 
 	public TweenScale ts;
 	public TweenPosition tp;
@@ -26,7 +26,7 @@ public class SelectSeed : MonoBehaviour {
      
 	void Start () 
 	{
-		_Ta = GameObject.Find("SpriteShade");
+		_Shade = GameObject.Find("SpriteShade");
 		_Ts = GetComponent<TweenScale>();
 		_Tp = GetComponent<TweenPosition>();
 		Selected = false;
@@ -74,7 +74,7 @@ public class SelectSeed : MonoBehaviour {
 		Selected = true;
 		// A temporary tween fades the shade from 0.4 to 0 over 0.5 s and is destroyed once the
 		// wait ends.
-		TweenAlpha ta = _Ta.AddComponent<TweenAlpha>();
+		TweenAlpha ta = _Shade.AddComponent<TweenAlpha>();
 		ta.from = 0.4f;
 		ta.to = 0;
 		ta.PlayForward();
@@ -96,7 +96,7 @@ public class SelectSeed : MonoBehaviour {
         Selected = false;
         CarController._instance.carstate = CarState.Normal;
 		Destroy (ta);
-		_Ta.GetComponent<TweenAlpha>().ResetToBeginning ();
+		_Shade.GetComponent<TweenAlpha>().ResetToBeginning ();
         WitchToolBeSelect();
          ColorBeSeed();
 	}
@@ -110,19 +110,17 @@ public class SelectSeed : MonoBehaviour {
         {
             // The color is read from the chosen seed prefab's SpriteRenderer. Each SeedTexture
             // needs a ParticleSystem in its children.
-            Color temp = Camera.main.GetComponent<SceneData>().GetGrowSeed().GetComponent<SpriteRenderer>().color;
-            _SeedTexturesGo[i].GetComponent<SpriteRenderer>().color = temp;
-            ParticleSystem systemTemp=_SeedTexturesGo[i].GetComponentInChildren<ParticleSystem>();
-            systemTemp.startColor = temp;
-            systemTemp.Play();
+            Color seedColor = Camera.main.GetComponent<SceneData>().GetGrowSeed().GetComponent<SpriteRenderer>().color;
+            _SeedTexturesGo[i].GetComponent<SpriteRenderer>().color = seedColor;
+            ParticleSystem particles=_SeedTexturesGo[i].GetComponentInChildren<ParticleSystem>();
+            particles.startColor = seedColor;
+            particles.Play();
         }
     
     }
     private GameObject LoadSeedPrefab(string SeedName)
     {
-        GameObject go;
-        go = Resources.Load("Seed/" + SeedName) as GameObject;
-        return go;
+        return Resources.Load("Seed/" + SeedName) as GameObject;
     }
    
     /// <summary>
@@ -132,32 +130,32 @@ public class SelectSeed : MonoBehaviour {
     {
         // This uses the first object tagged "Grow". Its name decides which sower component is
         // started.
-        GameObject temp= GameObject.FindGameObjectWithTag("Grow");
-        ToolName = temp.name;
+        GameObject tool= GameObject.FindGameObjectWithTag("Grow");
+        ToolName = tool.name;
         if (ToolName.Contains("Yellow"))
         {
-            temp.GetComponent<YellowGrowSeedCar>().StartCoroutine("GrowSeed");
+            tool.GetComponent<YellowGrowSeedCar>().StartCoroutine("GrowSeed");
         }
         else
             if (ToolName.Contains("Green"))
             {
-            temp.GetComponent<GreenCarGrowSeed>().StartCoroutine("GrowSeed");
+            tool.GetComponent<GreenCarGrowSeed>().StartCoroutine("GrowSeed");
             }
         else
                 if (ToolName.Contains("Light"))
             {
-                 temp.GetComponent<LightBlueCarGrowSeed>().StartCoroutine("GrowSeed");
+                 tool.GetComponent<LightBlueCarGrowSeed>().StartCoroutine("GrowSeed");
             }
             else
         if (ToolName.Contains("Blue"))
         {
-            temp.GetComponent<BlueCarGrowSeed>().SeedsColorChange();
-            temp.GetComponent<BlueCarGrowSeed>().StartCoroutine("GrowSeed");
+            tool.GetComponent<BlueCarGrowSeed>().SeedsColorChange();
+            tool.GetComponent<BlueCarGrowSeed>().StartCoroutine("GrowSeed");
         }
         else
         if (ToolName.Contains("Purple"))
         {
-            temp.GetComponent<PurpleCarGrowSeed>().StartCoroutine("GrowSeed");
+            tool.GetComponent<PurpleCarGrowSeed>().StartCoroutine("GrowSeed");
         }
     }
 }

@@ -68,7 +68,7 @@ public class YellowGrowSeedCar : MonoBehaviour {
 				// Seeds drop only when the seeder tween has lowered the tool to y = -2.3 or below.
 				if (Tps [0].transform.localPosition.y <= -2.3f) {
 					_StartXPos = transform.position.x;
-					go = Instantiate (SeedPrefaGm, OutSeed1.transform.position, Quaternion.identity) as GameObject; 
+					go = Instantiate (SeedPrefaGm, OutSeed1.transform.position, Quaternion.identity); 
 					YellowSeedList.Add (go);
 					// Seeds inherit the car's velocity plus a (2, 1) kick, so they fly forward and
 					// up relative to the tractor.
@@ -77,7 +77,7 @@ public class YellowGrowSeedCar : MonoBehaviour {
 					go.transform.parent = _SeedParent;
 					go.GetComponent<SpriteRenderer> ().sortingOrder = 27;
 
-					go = Instantiate (SeedPrefaGm, OutSeed2.transform.position, Quaternion.identity) as GameObject; 
+					go = Instantiate (SeedPrefaGm, OutSeed2.transform.position, Quaternion.identity); 
 					YellowSeedList.Add (go);
 					go.GetComponent<Rigidbody2D> ().velocity = CarController._instance.CarBody.velocity + new Vector2 (2f, 1f);
 					go.name = SeedPrefaGm.name;
@@ -118,8 +118,7 @@ public class YellowGrowSeedCar : MonoBehaviour {
 	}
 
 	GameObject LoadSeedPrefab(string SeedName) {
-		GameObject GameObjectPrefab = Resources.Load ("Seed/" + SeedName) as GameObject;
-		return GameObjectPrefab;
+		return Resources.Load ("Seed/" + SeedName) as GameObject;
 	}
 
 	void OnTriggerEnter2D(Collider2D other) {
