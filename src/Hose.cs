@@ -45,7 +45,7 @@ public class Hose : MonoBehaviour {
 		for (int i=0;i<points.Length;i++){ 
 			// Points sit at i+1 over pointNum of the way, so the last point lands on B and none on
 			// A.
-			points [i] = Instantiate (HPoint, A.position+((B.position-A.position)*(i+1)/pointNum), transform.rotation) as GameObject;
+			points [i] = Instantiate (HPoint, A.position+((B.position-A.position)*(i+1)/pointNum), transform.rotation);
 			if (i < 1) {
 				points [0].GetComponent<HingeJoint2D> ().connectedBody = A.GetComponent<Rigidbody2D> ();
 			} else {
@@ -55,9 +55,9 @@ public class Hose : MonoBehaviour {
 
 		}
 		// The last point gets an extra hinge so that the chain is pinned to B as well as to A.
-		var point=points [points.Length - 1].AddComponent<HingeJoint2D>();
+		var hinge=points [points.Length - 1].AddComponent<HingeJoint2D>();
 
-		point.connectedBody = B.GetComponent<Rigidbody2D> ();
+		hinge.connectedBody = B.GetComponent<Rigidbody2D> ();
 
 
 

@@ -14,9 +14,8 @@ public class Scarecrow : MonoBehaviour {
     public Transform TargetTs;
     void Start()
     {
-        // Solves a ballistic arc so the scarecrow reaches TargetTs in timer seconds: the y speed
-        // subtracts 0.5*g*t to cancel the downward pull applied each step. With g=50 and t=1, vy =
-        // dy - 25.
+        // Solves an arc so the scarecrow reaches TargetTs in timer seconds: the y speed subtracts
+        // 0.5*g*t to cancel the upward push applied each step. With g=50 and t=1, vy = dy - 25.
         Speed = new Vector2((TargetTs.position.x - transform.position.x) / timer, (TargetTs.position.y - transform.position.y) / timer - 0.5f * GrivatyScal * timer);
         
     }
@@ -30,8 +29,8 @@ public class Scarecrow : MonoBehaviour {
             float time = 0;
             while (true)
             {
-                // Gravity grows linearly with elapsed time and is applied as a second translation,
-                // so the path bends down over the flight.
+                // The push grows linearly with elapsed time and is applied as a second translation,
+                // so the path dips first and bends up over the flight.
                 Grivaty.y = GrivatyScal * (time += Time.fixedDeltaTime);
                 transform.Translate(Speed * Time.fixedDeltaTime);
             // drop keeps the fly-away sound to a single play at the halfway point.

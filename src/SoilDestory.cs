@@ -3,7 +3,7 @@ using UnityEngine;
 public class SoilDestory : MonoBehaviour {
 
     /// <summary>
-    /// Destroys this object; has no caller in the code shown.
+    /// Destroys this object; has no caller in code.
     /// </summary>
     public void DestoryGm()
     {

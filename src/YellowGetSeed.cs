@@ -94,7 +94,7 @@ public class YellowGetSeed : MonoBehaviour
                         Isdrop = true;
                     }
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == default(CarState) || CarController._instance.carstate == CarState.LeftMove)
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel || CarController._instance.carstate == CarState.LeftMove)
                 {
                     timer[0] += 8f * Time.fixedDeltaTime;
                     if (timer[0] >= 0.8f)
@@ -164,7 +164,7 @@ public class YellowGetSeed : MonoBehaviour
                         Isdrop = true;
                     }
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == default(CarState) || CarController._instance.carstate == CarState.LeftMove)
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel || CarController._instance.carstate == CarState.LeftMove)
                 {
                     timer[1] += 8f * Time.fixedDeltaTime;
                     if (timer[1] >= 1f)
@@ -230,7 +230,7 @@ public class YellowGetSeed : MonoBehaviour
                         Isdrop = true;
                     }
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == default(CarState) || CarController._instance.carstate == CarState.LeftMove)
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel || CarController._instance.carstate == CarState.LeftMove)
                 {
                     timer[2] += 8f * Time.fixedDeltaTime;
                     if (timer[2] >= 0.8f)
@@ -295,7 +295,7 @@ public class YellowGetSeed : MonoBehaviour
                         Isdrop = true;
                     }
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == default(CarState) || CarController._instance.carstate == CarState.LeftMove)
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel || CarController._instance.carstate == CarState.LeftMove)
                 {
                     timer[0] += 8f * Time.fixedDeltaTime;
                     if (timer[0] >= 0.8f)
@@ -361,7 +361,7 @@ public class YellowGetSeed : MonoBehaviour
                         Isdrop = true;
                     }
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == default(CarState) || CarController._instance.carstate == CarState.LeftMove)
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel || CarController._instance.carstate == CarState.LeftMove)
                 {
                     timer[2] += 6f * Time.fixedDeltaTime;
                     if (timer[2] >= 0.8f)
@@ -441,7 +441,7 @@ public class YellowGetSeed : MonoBehaviour
                     }
 
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == default(CarState) || CarController._instance.carstate == CarState.LeftMove)
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel || CarController._instance.carstate == CarState.LeftMove)
                 {
                     timer[2] += 6f * Time.fixedDeltaTime;
                     if (timer[2] >= 0.8f)
@@ -504,7 +504,7 @@ public class YellowGetSeed : MonoBehaviour
                         Isdrop = true;
                     }
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == default(CarState) || CarController._instance.carstate == CarState.LeftMove)
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel || CarController._instance.carstate == CarState.LeftMove)
                 {
                     timer[0] += 8f * Time.fixedDeltaTime;
                     if (timer[0] >= 0.8f)
@@ -570,7 +570,7 @@ public class YellowGetSeed : MonoBehaviour
                         Isdrop = true;
                     }
                 }
-                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == default(CarState) || CarController._instance.carstate == CarState.LeftMove)
+                if (CarController._instance.carstate == CarState.DrafCar || CarController._instance.carstate == CarState.Idel || CarController._instance.carstate == CarState.LeftMove)
                 {
 
                     timer[1] += 8f * Time.fixedDeltaTime;
