@@ -98,8 +98,8 @@ public class DeerSmartAnimation : AnimalAnimationParent
         timer += Time.fixedDeltaTime;
         if (timer >= TimeSumlate) 
         {
-            bool a = SumalteDis();
-            if (a)
+            bool canEat = SumalteDis();
+            if (canEat)
             {
                 timer = 0;
                 _am.SetBool("Walk", false);

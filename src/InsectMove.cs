@@ -25,8 +25,8 @@ public class InsectMove : MonoBehaviour
         // facing.
         Smooth = Random.Range(0.03f, 0.07f);
         XScal = transform.localScale.x;
-        int resuli= UnityEngine.Random.Range(0, 2);
-        if (resuli>0)
+        int result= UnityEngine.Random.Range(0, 2);
+        if (result>0)
         {
             // Setting z scale to 0 flattens the sprite's depth axis.
             transform.localScale = new Vector3(-XScal, transform.localScale.y, 0);
